@@ -35,7 +35,7 @@ namespace PrireRex.Framework
                 return false;
             }
 
-            if (!File.Exists(zipFilePath))
+            if (!System.IO.File.Exists(zipFilePath))
             {
                 return false;
             }
@@ -53,7 +53,7 @@ namespace PrireRex.Framework
 
             try
             {
-                using (ZipInputStream s = new ZipInputStream(File.OpenRead(zipFilePath)))
+                using (ZipInputStream s = new ZipInputStream(System.IO.File.OpenRead(zipFilePath)))
                 {
                     ZipEntry theEntry;
                     while ((theEntry = s.GetNextEntry()) != null)
@@ -72,7 +72,7 @@ namespace PrireRex.Framework
                             directoryName += "//";
                         if (fileName != String.Empty)
                         {
-                            using (FileStream streamWriter = File.Create(unZipDir + theEntry.Name))
+                            using (FileStream streamWriter = System.IO.File.Create(unZipDir + theEntry.Name))
                             {
                                 int size = 2048;
                                 byte[] data = new byte[2048];
@@ -514,7 +514,7 @@ namespace PrireRex.Framework
 
         public static ItemLocalDevice getLocalDeviceInfo(localDevice lDevice)
         {
-            if (lDevice.SearchType == DeviceTypeEnum.HK)//海康摄像机
+            if (lDevice.SearchType == DeviceTypeEnum.Hk)//海康摄像机
             {
                 return getHKDeviceInfo(lDevice);
             }
