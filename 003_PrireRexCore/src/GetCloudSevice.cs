@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using RestSharp;
 using RestSharp.Deserializers;
+using RestSharp.Serialization.Json;
 using PrireRex.Framework;
 using PrireRex.Model;
 using System.Text.RegularExpressions;

@@ -113,7 +113,7 @@ namespace PrireRex.Core
         public List<ItemDevice> HomcaShareDeviceList(string sessionId, int pageSize, int pageIndex)
         {
             List<ItemDevice> slist = new List<ItemDevice>();
-            TypeResponse<Homca.Platform.Service.Xml.ResponseBody.GetDeviceList> result = obtaRa.GetDistributeDeviceList(sessionId, pageSize, pageIndex, webService);
+            TypeResponse<Homca.Platform.Service.Xml.ResponseBody.GetDeviceList> result = obtaRa.GetDistributeDeviceList(sessionId, pageSize, pageIndex, webShareService);
             if (result != null)
             {
                 Homca.Platform.Service.Xml.ResponseHead.BaseHead head = result.Head;
