@@ -15,7 +15,8 @@ namespace PrireRex.Framework
         /// </summary>
         /// <param name="db">数据库名</param>
         /// <param name="sql">SQL语句</param>
-        public static DataTable GetDBDataTable(string db, string sql)
+        /// <param name="parameters">SQL参数</param>
+        public static DataTable GetDBDataTable(string db, string sql, params SqliteParameter[] parameters)
         {
             string dbFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, db + ".db");
             DataTable dt = new DataTable();
@@ -23,6 +24,7 @@ namespace PrireRex.Framework
             using (SqliteCommand cmd = new SqliteCommand(sql, conn))
             using (SqliteDataAdapter adapter = new SqliteDataAdapter(cmd))
             {
+                cmd.Parameters.AddRange(parameters);
                 adapter.Fill(dt);
             }
             return dt;

@@ -1,0 +1,1 @@
+SELECT COUNT(*) FROM dbo.WebSyncStatelessClients WHERE DomainKey = @domainKey;

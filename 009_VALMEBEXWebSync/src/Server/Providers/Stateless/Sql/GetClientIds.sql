@@ -1,0 +1,1 @@
+SELECT ClientId FROM dbo.WebSyncStatelessClients WHERE DomainKey = @domainKey;

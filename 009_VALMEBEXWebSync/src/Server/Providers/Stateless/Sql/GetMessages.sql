@@ -1,0 +1,4 @@
+SELECT MessageId, MessageJson, SentClientIds, ReceivedClientIds
+FROM dbo.WebSyncStatelessMessages
+WHERE LEN(ReceivedClientIds) < LEN(SentClientIds)
+ORDER BY MessageId;

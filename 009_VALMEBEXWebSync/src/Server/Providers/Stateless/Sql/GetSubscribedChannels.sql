@@ -1,0 +1,1 @@
+SELECT ClientId, Channel FROM dbo.WebSyncStatelessSubscriptions WHERE ClientId = @clientId AND DomainKey = @domainKey;

@@ -1,0 +1,1 @@
+SELECT COUNT(*) FROM dbo.WebSyncStatelessSubscriptions WHERE Channel = @channel AND DomainKey = @domainKey;

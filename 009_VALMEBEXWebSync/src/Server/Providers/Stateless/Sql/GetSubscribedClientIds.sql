@@ -1,0 +1,1 @@
+SELECT ClientId FROM dbo.WebSyncStatelessSubscriptions WHERE Channel = @channel AND DomainKey = @domainKey;

@@ -1,0 +1,1 @@
+SELECT COUNT(*) FROM dbo.WebSyncClients WHERE DomainKey = @domainKey;

@@ -1,0 +1,1 @@
+SELECT ClientId FROM dbo.WebSyncClients WHERE DomainKey = @domainKey;

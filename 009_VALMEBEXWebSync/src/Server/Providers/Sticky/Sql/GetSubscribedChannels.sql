@@ -1,0 +1,1 @@
+SELECT Channel FROM dbo.WebSyncSubscriptions WHERE ClientId = @clientId AND DomainKey = @domainKey;

@@ -1,0 +1,1 @@
+SELECT COUNT(*) FROM dbo.WebSyncSubscriptions WHERE Channel = @channel AND DomainKey = @domainKey;

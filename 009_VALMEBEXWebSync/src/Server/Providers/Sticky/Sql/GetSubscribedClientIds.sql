@@ -1,0 +1,1 @@
+SELECT ClientId FROM dbo.WebSyncSubscriptions WHERE Channel = @channel AND DomainKey = @domainKey;

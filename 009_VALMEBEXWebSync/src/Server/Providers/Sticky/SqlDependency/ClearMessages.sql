@@ -1,0 +1,1 @@
+DELETE FROM dbo.WebSyncMessages WHERE MessageId IN (@ids)

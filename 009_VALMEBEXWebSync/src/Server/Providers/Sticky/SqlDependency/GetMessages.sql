@@ -1,0 +1,1 @@
+SELECT MessageId, DomainKey, MessageJson, IncludePublisher FROM dbo.WebSyncMessages WHERE ServerName = @serverName
