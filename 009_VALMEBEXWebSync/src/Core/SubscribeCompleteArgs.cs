@@ -1,0 +1,15 @@
+namespace VALMEBEX.WebSync.Core
+  {
+  /// <summary>
+  /// Contains the information for a Subscribe command that has completed.
+  /// </summary>
+  public class SubscribeCompleteArgs : ClientCompleteArgs
+    {
+    #region Properties
+    /// <summary>
+    /// Indicates whether the request was a resubscribe after a reconnect.
+    /// </summary>
+    public bool IsResubscribe { get; internal set; }
+    #endregion
+    }
+  }
