@@ -186,7 +186,7 @@ namespace EvriTo.WinControl
             {
                 strPath = Application.StartupPath + "\\" + strPath;
             }
-            if (File.Exists(strPath))
+            if (System.IO.File.Exists(strPath))
             {
                 Panel pTitle = new Panel();
                 pTitle.Dock = DockStyle.Fill;

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using PrireRex.Model;
 
@@ -40,6 +41,20 @@ namespace EvriTo.WinControl
             }
             else
                 code.Invoke();
+        }
+
+        /// <summary>
+        /// Adds a caption at the left and the named control at column left on row top, then
+        /// moves top to the next row. Used by the forms that lay out their fields in code.
+        /// </summary>
+        internal static T AddRow<T>(this Control parent, string name, string text, T control, int left, ref int top) where T : Control
+        {
+            parent.Controls.Add(new Label { Text = text, Location = new Point(20, top + 4), AutoSize = true });
+            control.Location = new Point(left, top);
+            control.Name = name;
+            parent.Controls.Add(control);
+            top += 36;
+            return control;
         }
     }
 }

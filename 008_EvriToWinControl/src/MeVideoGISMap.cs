@@ -76,7 +76,7 @@ namespace EvriTo.WinControl
        
             sbDeviceList.Append("]");
             // When there is no map list, "[]" is still sent.
-            wbrMap.Document.InvokeScript("BindMarker", new object[] { sbDeviceList.ToString() });
+            wbrMap.Document?.InvokeScript("BindMarker", new object[] { sbDeviceList.ToString() });
         }
 
         private static string JsonEscape(object value)
@@ -180,11 +180,11 @@ namespace EvriTo.WinControl
                 // is used.
                 if (mapItem != null && mapItem.lat > 0 && mapItem.lng > 0)
                 {
-                    wbrMap.Document.InvokeScript("getMapDeviceBind", new object[] { deviceItem.CameraNickName ,mapItem.lng,mapItem.lat,deviceItem.CameraIn,mapItem.address });
+                    wbrMap.Document?.InvokeScript("getMapDeviceBind", new object[] { deviceItem.CameraNickName ,mapItem.lng,mapItem.lat,deviceItem.CameraIn,mapItem.address });
                 }
                 else
                 {
-                    wbrMap.Document.InvokeScript("getDeviceBind", new object[] { deviceItem.CameraNickName, deviceItem.CameraIn });
+                    wbrMap.Document?.InvokeScript("getDeviceBind", new object[] { deviceItem.CameraNickName, deviceItem.CameraIn });
                 }
 
 

@@ -1595,7 +1595,7 @@ namespace EvriTo.WinControl
 
         void treeDevice_DragEnter(object sender, DragEventArgs e)
         {
-            if (e.Data.GetDataPresent("MyPanel"))
+            if (e.Data.GetDataPresent(typeof(TreeNode)))
             {
                 e.Effect = DragDropEffects.Move;
             }

@@ -24,7 +24,7 @@ namespace EvriTo.WinControl
 
 		private DataTable dtAlarm;
 
-		private int ipageNum = 25;
+		private int ipageNum = 50;
 
 		private int iPageIndex = 0;
 
@@ -413,6 +413,7 @@ namespace EvriTo.WinControl
 				{
 					SoSoftPlayer.Stop();
 					SoSoftPlayer.Dispose();
+					SoSoftPlayer = null;
 				}
 			}
 			else if (isecond > 600)

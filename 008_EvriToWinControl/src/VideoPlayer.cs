@@ -1957,7 +1957,7 @@ namespace EvriTo.WinControl
            {
                if (!bwDownload.IsBusy)
                {
-                   if (File.Exists(fileNameSave))
+                   if (System.IO.File.Exists(fileNameSave))
                    {
                        // This probes whether another process holds the file. _lopen with
                        // read/write and share-deny-none fails only if the file cannot be opened at
@@ -1969,7 +1969,7 @@ namespace EvriTo.WinControl
                            return false;
                        }
                        CloseHandle(vHandle);
-                       File.Delete(fileNameSave);
+                       System.IO.File.Delete(fileNameSave);
                    }
 
                    _isFinish = false;

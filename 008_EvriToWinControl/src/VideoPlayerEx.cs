@@ -1630,7 +1630,7 @@ namespace EvriTo.WinControl
                     _filePath = savePath + "\\" + FilePath;
                     _isFinish = false;
                     //判断写入那个文件
-                    if (File.Exists(_filePath))
+                    if (System.IO.File.Exists(_filePath))
                     {
                         IntPtr vHandle = _lopen(_filePath, OF_READWRITE | OF_SHARE_DENY_NONE);//判断已有文件或目录是否已在被其他进程访问
                         if (vHandle == HFILE_ERROR)
@@ -1639,7 +1639,7 @@ namespace EvriTo.WinControl
                             return;
                         }
                         CloseHandle(vHandle);
-                        File.Delete(_filePath);
+                        System.IO.File.Delete(_filePath);
                     }
 
                     _currentSize = 0;
