@@ -11,7 +11,6 @@ namespace VALMEBEX.WebSync.Core
 	/// The wire form of the fields that Bayeux messages and publications share. Data and Ext hold
 	/// raw JSON.
 	/// </summary>
-	[Serializable]
 	internal abstract class BayeuxBaseMessage
 	{
 		private const string TimestampFormat = "yyyy-MM-dd'T'HH:mm:ss.ff";

@@ -1,15 +1,8 @@
 namespace VALMEBEX.WebSync.Core
 {
-	#region Using
-
-	using System;
-
-	#endregion
-
 	/// <summary>
 	/// The wire form of a Bayeux message.
 	/// </summary>
-	[Serializable]
 	internal class BayeuxMessage : BayeuxBaseMessage
 	{
 		public string ClientId { get; set; }

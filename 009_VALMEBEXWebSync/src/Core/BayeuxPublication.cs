@@ -9,7 +9,6 @@ namespace VALMEBEX.WebSync.Core
 	/// <summary>
 	/// The wire form of a publication: a Bayeux message with only the shared fields.
 	/// </summary>
-	[Serializable]
 	internal class BayeuxPublication : BayeuxBaseMessage
 	{
 		public static string ToJson(BayeuxPublication publication)

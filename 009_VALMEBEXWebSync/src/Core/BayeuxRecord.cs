@@ -1,15 +1,8 @@
 namespace VALMEBEX.WebSync.Core
 {
-	#region Using
-
-	using System;
-
-	#endregion
-
 	/// <summary>
 	/// The wire form of a bound record; Value holds raw JSON.
 	/// </summary>
-	[Serializable]
 	internal class BayeuxRecord
 	{
 		public string Key { get; set; }

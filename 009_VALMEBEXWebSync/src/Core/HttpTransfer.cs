@@ -40,8 +40,7 @@ namespace VALMEBEX.WebSync.Core
 			receiveArgs.SendArgs = sendArgs;
 			receiveArgs.State = sendArgs.State;
 			receiveArgs.Latency = Environment.TickCount - sendArgs.StartTicks;
-			if (sendArgs.Callback != null)
-				sendArgs.Callback(receiveArgs);
+			sendArgs.Callback(receiveArgs);
 		}
 	}
 }

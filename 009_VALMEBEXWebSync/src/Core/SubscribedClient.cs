@@ -1,15 +1,8 @@
 namespace VALMEBEX.WebSync.Core
 {
-	#region Using
-
-	using System;
-
-	#endregion
-
 	/// <summary>
 	/// A client subscribed to a channel, with the records it has bound.
 	/// </summary>
-	[Serializable]
 	public class SubscribedClient
 	{
 		/// <summary>
