@@ -870,7 +870,7 @@ namespace PrireRexOS
         }
         #endregion
 
-        protected override void WndProc(ref Message m)
+        protected override void WndProc(ref System.Windows.Forms.Message m)
         {
             // Skipping background erase avoids a blank repaint of the whole client area before the
             // buffered paint.
