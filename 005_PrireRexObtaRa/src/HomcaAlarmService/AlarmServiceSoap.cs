@@ -1,4 +1,4 @@
-namespace PrireRex.ObtaRa.HomcaAlarmService {
+namespace PrireRex.ObtaRa.ZalnevanAlarmService {
     using System;
     
     

@@ -1,4 +1,4 @@
-namespace PrireRex.ObtaRa.ZalnevanLoginService {
+namespace PrireRex.ObtaRa.HomcaLoginService {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Serializable()]
@@ -841,12 +841,12 @@ namespace PrireRex.ObtaRa.ZalnevanLoginService {
     public partial class QueryWebServiceRequest {
         
         [System.ServiceModel.MessageBodyMemberAttribute(Name="QueryWebService", Namespace="http://tempuri.org/", Order=0)]
-        public PrireRex.ObtaRa.ZalnevanLoginService.QueryWebServiceRequestBody Body;
+        public PrireRex.ObtaRa.HomcaLoginService.QueryWebServiceRequestBody Body;
         
         public QueryWebServiceRequest() {
         }
         
-        public QueryWebServiceRequest(PrireRex.ObtaRa.ZalnevanLoginService.QueryWebServiceRequestBody Body) {
+        public QueryWebServiceRequest(PrireRex.ObtaRa.HomcaLoginService.QueryWebServiceRequestBody Body) {
             this.Body = Body;
         }
     }
@@ -858,13 +858,96 @@ namespace PrireRex.ObtaRa.ZalnevanLoginService {
     public partial class QueryWebServiceResponse {
         
         [System.ServiceModel.MessageBodyMemberAttribute(Name="QueryWebServiceResponse", Namespace="http://tempuri.org/", Order=0)]
-        public PrireRex.ObtaRa.ZalnevanLoginService.QueryWebServiceResponseBody Body;
+        public PrireRex.ObtaRa.HomcaLoginService.QueryWebServiceResponseBody Body;
         
         public QueryWebServiceResponse() {
         }
         
-        public QueryWebServiceResponse(PrireRex.ObtaRa.ZalnevanLoginService.QueryWebServiceResponseBody Body) {
+        public QueryWebServiceResponse(PrireRex.ObtaRa.HomcaLoginService.QueryWebServiceResponseBody Body) {
             this.Body = Body;
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://tempuri.org/")]
+    public partial class QueryWebServiceRequestBody {
+        
+        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=0)]
+        public string terminalType;
+        
+        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=1)]
+        public string serialNo;
+        
+        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=2)]
+        public string opCode;
+        
+        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=3)]
+        public string queryCondition;
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://tempuri.org/")]
+    public partial class QueryWebServiceResponseBody {
+        
+        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=0)]
+        public string QueryWebServiceResult;
+    }
+    
+    // WriteWebService and QueryWebServiceByDataSet have no caller in this tree, so their
+    // parameters are not known: their message contracts carry no body members.
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public partial class WriteWebServiceRequest {
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public partial class WriteWebServiceResponse {
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public partial class QueryWebServiceByDataSetRequest {
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public partial class QueryWebServiceByDataSetResponse {
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class ObtaRaSoapClient : System.ServiceModel.ClientBase<PrireRex.ObtaRa.HomcaLoginService.ObtaRaSoap>, PrireRex.ObtaRa.HomcaLoginService.ObtaRaSoap {
+        
+        public ObtaRaSoapClient() {
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        PrireRex.ObtaRa.HomcaLoginService.QueryWebServiceResponse PrireRex.ObtaRa.HomcaLoginService.ObtaRaSoap.QueryWebService(PrireRex.ObtaRa.HomcaLoginService.QueryWebServiceRequest request) {
+            return base.Channel.QueryWebService(request);
+        }
+        
+        public string QueryWebService(string terminalType, string serialNo, string opCode, string queryCondition) {
+            PrireRex.ObtaRa.HomcaLoginService.QueryWebServiceRequest inValue = new PrireRex.ObtaRa.HomcaLoginService.QueryWebServiceRequest();
+            inValue.Body = new PrireRex.ObtaRa.HomcaLoginService.QueryWebServiceRequestBody();
+            inValue.Body.terminalType = terminalType;
+            inValue.Body.serialNo = serialNo;
+            inValue.Body.opCode = opCode;
+            inValue.Body.queryCondition = queryCondition;
+            PrireRex.ObtaRa.HomcaLoginService.QueryWebServiceResponse retVal = ((PrireRex.ObtaRa.HomcaLoginService.ObtaRaSoap)(this)).QueryWebService(inValue);
+            return retVal.Body.QueryWebServiceResult;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        PrireRex.ObtaRa.HomcaLoginService.WriteWebServiceResponse PrireRex.ObtaRa.HomcaLoginService.ObtaRaSoap.WriteWebService(PrireRex.ObtaRa.HomcaLoginService.WriteWebServiceRequest request) {
+            return base.Channel.WriteWebService(request);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        PrireRex.ObtaRa.HomcaLoginService.QueryWebServiceByDataSetResponse PrireRex.ObtaRa.HomcaLoginService.ObtaRaSoap.QueryWebServiceByDataSet(PrireRex.ObtaRa.HomcaLoginService.QueryWebServiceByDataSetRequest request) {
+            return base.Channel.QueryWebServiceByDataSet(request);
         }
     }
 }
