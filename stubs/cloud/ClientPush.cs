@@ -34,19 +34,17 @@ namespace Cloud
                             reply = new { Code = "1", Message = "注册成功" };
                             break;
                         case "11":
-                            // Raises an alarm for the user: kept in Store.Alarms and published through the
-                            // project's own push server to the channel the user's client subscribes.
+                            // Raises an alarm for the user: published through the project's own push
+                            // server to the channel the user's client subscribes.
                             string pushId;
                             if (!Store.PushIds.TryGetValue(userId, out pushId))
                             {
                                 reply = new { Code = "-1", Message = "未注册pushId" };
                                 break;
                             }
-                            var alarm = new AlarmRecord { UserCelId = userId, Uid = query["cameraId"], Rea = query["rea"] ?? "1", Io = query["io"], SenderIp = context.Request.UserHostAddress, SendTime = DateTime.Now };
-                            Store.Alarms.Add(alarm);
                             RequestHandler.Publish("/channel/" + pushId, new
                             {
-                                PayLoadData = new { DateTime = alarm.SendTime, CameraId = alarm.Uid, Rea = alarm.Rea, Io = alarm.Io, ImageUrl = "" },
+                                PayLoadData = new { DateTime = DateTime.Now, CameraId = query["cameraId"], Rea = query["rea"] ?? "1", Io = query["io"], ImageUrl = "" },
                                 PayLoadType = 1
                             });
                             reply = new { Code = "1", Message = "报警已推送" };

@@ -7,10 +7,9 @@ using System.Threading;
 using System.Web;
 using System.Web.Hosting;
 using VALMEBEX.WebSync.Core;
-using VALMEBEX.WebSync.Server.Extensions;
 using VALMEBEX.WebSync.Server.Providers;
 using VALMEBEX.WebSync.Server.Threads;
-using VALMEBEX.WebSync.Server.Utilities;
+using VALMEBEX.WebSync.Utilities;
 
 namespace VALMEBEX.WebSync.Server
 {
@@ -77,8 +76,8 @@ namespace VALMEBEX.WebSync.Server
 				// Test for load balancer.
 				if (asyncResult.Context.Request.HttpMethod == "GET" && string.IsNullOrEmpty(asyncResult.Context.Request.Url.Query))
 				{
-					// A non-null AsyncState tells EndRequest to skip SendResponse, because the
-					// body was already written directly.
+					// AsyncState true tells EndRequest to skip SendResponse, because the body
+					// was already written directly.
 					asyncResult.AsyncState = true;
 
 					OutputWriter.Write(asyncResult.Context, "OK");
@@ -261,8 +260,9 @@ namespace VALMEBEX.WebSync.Server
 		{
 			AsyncResult asyncResult = (AsyncResult)result;
 
-			// Only requests that did not write their own output are serialized here.
-			if (asyncResult.AsyncState == null)
+			// Only requests that did not write their own output (AsyncState true) are serialized
+			// here; the host's extra data, which Mono passes as the handler, counts as not written.
+			if (!Equals(asyncResult.AsyncState, true))
 			{
 				// Write the results to the output stream.
 				asyncResult.SendResponse();
@@ -1022,7 +1022,7 @@ namespace VALMEBEX.WebSync.Server
 			info.Execution = attribute.Execution;
 			info.EventType = attribute.EventType;
 			info.Priority = attribute.Priority;
-			info.MethodInvoker = VALMEBEX.WebSync.Server.Utilities.DynamicCalls.GetMethodInvoker(methodInfo);
+			info.MethodInvoker = DynamicCalls.GetMethodInvoker(methodInfo);
 			info.MethodInfo = methodInfo;
 
 			// Add the event to the mapping table.

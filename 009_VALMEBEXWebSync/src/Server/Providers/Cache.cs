@@ -80,7 +80,7 @@ namespace VALMEBEX.WebSync.Server.Providers
             }
 
             // Unsubscribe!
-            string[] channels = client.GetSubscribedChannels();
+            SubscribedChannels channels = client.GetSubscribedChannels();
             foreach (string channel in channels)
             {
                 // Subscriptions are keyed by domain key plus channel. This lookup must use the

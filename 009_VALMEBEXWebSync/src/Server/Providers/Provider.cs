@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using VALMEBEX.WebSync.Core;
 using VALMEBEX.WebSync.Server.Configuration;
-using VALMEBEX.WebSync.Server.Security;
 using VALMEBEX.WebSync.Server.Threads;
 using System.Web.Hosting;
 

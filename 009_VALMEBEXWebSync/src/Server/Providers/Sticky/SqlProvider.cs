@@ -1087,9 +1087,8 @@ namespace VALMEBEX.WebSync.Server.Providers.Sticky
 
             foreach (XmlNode node in doc.FirstChild.ChildNodes)
             {
-                // Reads attribute "c", while ChannelsToXml writes "v", so the two formats must
-                // stay aligned with whatever the SQL script stores.
-                string channel = node.Attributes["c"].Value;
+                // Reads attribute "v" of each <c> element, as ChannelsToXml writes it.
+                string channel = node.Attributes["v"].Value;
                 channels.Add(channel);
             }
 
