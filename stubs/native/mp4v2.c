@@ -6,6 +6,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include "stub_common.h"
 
 #define MAX_TRACKS 4
 #define MP4_JPEG_VIDEO_TYPE 0x6C
@@ -57,7 +58,7 @@ static void matrix(buf_t *b)
 
 void *MP4Create(const char *file_name, uint32_t flags)
 {
-    FILE *f = file_name ? fopen(file_name, "wb") : NULL;
+    FILE *f = open_path(file_name, "wb");
     if (!f) return NULL;
     mp4_t *m = calloc(1, sizeof *m);
     m->f = f;
