@@ -261,7 +261,7 @@ namespace VALMEBEX.WebSync.Server
 			AsyncResult asyncResult = (AsyncResult)result;
 
 			// Only requests that did not write their own output (AsyncState true) are serialized
-			// here; the host's extra data, which Mono passes as the handler, counts as not written.
+			// here; the host's extra data, which Mono passes non-null, counts as not written.
 			if (!Equals(asyncResult.AsyncState, true))
 			{
 				// Write the results to the output stream.

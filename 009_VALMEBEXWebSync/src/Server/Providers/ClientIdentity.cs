@@ -1,12 +1,9 @@
-using System;
-
 namespace VALMEBEX.WebSync.Server.Providers
 {
     /// <summary>
     /// Identifies a client by its id within a domain. Two identities with the same client id and
     /// domain key are equal, so a new instance finds the entry stored under another one.
     /// </summary>
-    [Serializable]
     public class ClientIdentity
     {
         public ClientIdentity(string clientId, string domainKey)
