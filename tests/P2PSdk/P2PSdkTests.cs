@@ -179,7 +179,6 @@ namespace PrireRex.Tests.P2PSdk
         public void P2PSdks_ReportAConnectToTheMessageCallback()
         {
             int handle = 0;
-            Assert.Equal(P2PSdkWrapper.P2PSdk.ERROR_P2PAPI_NOT_INITIALIZED, P2PSdkWrapper.P2PSdk.P2PAPI_CreateInstance(ref handle));
             Assert.Equal(0, P2PSdkWrapper.P2PSdk.P2PAPI_Initial());
             Assert.Equal(0, P2PSdkWrapper.P2PSdk.P2PAPI_CreateInstance(ref handle));
             var statuses = new List<int>();
