@@ -2,13 +2,13 @@ using System.Text;
 
 namespace VALMEBEX.WebSync.Server.Providers.AzureTable
 {
-    class Encoder
+    static class Encoder
     {
         /// <summary>
         /// Text goes to UTF-8 bytes and then to z-base-32, so the result holds only z-base-32
         /// characters whatever the input.
         /// </summary>
-        public static string Encode(string text)
+        public static string Encode(this string text)
         {
             return new ZBase32Encoder().Encode(Encoding.UTF8.GetBytes(text));
         }
@@ -17,7 +17,7 @@ namespace VALMEBEX.WebSync.Server.Providers.AzureTable
         /// Exact inverse of Encode; input that is not valid z-base-32 is handled by
         /// ZBase32Encoder.Decode.
         /// </summary>
-        public static string Decode(string text)
+        public static string Decode(this string text)
         {
             return Encoding.UTF8.GetString(new ZBase32Encoder().Decode(text));
         }

@@ -11,6 +11,7 @@ using VALMEBEX.WebSync.Core;
 using Microsoft.WindowsAzure;
 using VALMEBEX.WebSync.Server.Providers.AzureTable;
 using VALMEBEX.WebSync.Server.Providers.Stateless.AzureTable;
+using Encoder = VALMEBEX.WebSync.Server.Providers.AzureTable.Encoder;
 
 namespace VALMEBEX.WebSync.Server.Providers.Stateless {
 	/// <summary>
