@@ -225,7 +225,7 @@ namespace PrireRexOS
                 // StartupPath\User\1001.config.
                 Unitily.WriteGISGroup(GISStr, Application.StartupPath + "\\User\\" + GlobalClass.LUserInfo.UserCelId + ".config");
             }
-            RayNetSdk.COM_AVD_DEV_Init();   //停止ICE服务
+            RayNetSdk.COM_AVD_DEV_DeInit();   //停止ICE服务
             // ExitThread ends this thread's message loop after the map groups have been saved.
             Application.ExitThread();
         }
@@ -881,6 +881,7 @@ namespace PrireRexOS
 
         private void WinForm_Load(object sender, EventArgs e)
         {
+            NetWorkSpeedMonitor();
         }
     }
 }
