@@ -84,9 +84,9 @@ namespace EvriTo.WinControl
             this.UpdateStyles();
             this.DoubleBuffered = true;
             this.btnSearch.Click += new EventHandler(this.btnSearch_Click);
-            this.dtStart.Text = DateTime.Now.AddDays(-7.0).ToString("yyyy-MM-dd");
+            this.dtStart.Value = DateTime.Now.AddDays(-7.0).Date;
             // The default range covers the last seven days, with the end set one day ahead.
-            this.dtEnd.Text = DateTime.Now.AddDays(1.0).ToString("yyyy-MM-dd");
+            this.dtEnd.Value = DateTime.Now.AddDays(1.0).Date;
             this.treeDevice.NodeMouseDoubleClick += new TreeNodeMouseClickEventHandler(this.treeDevice_NodeMouseDoubleClick);
             this.btnFrist.Click += new EventHandler(this.btnFrist_Click);
             this.btnPrev.Click += new EventHandler(this.btnPrev_Click);
@@ -113,8 +113,8 @@ namespace EvriTo.WinControl
 
         public void InitDevice()
         {
-            this.dtStart.Text = DateTime.Now.AddDays(-7.0).ToString("yyyy-MM-dd");
-            this.dtEnd.Text = DateTime.Now.AddDays(1.0).ToString("yyyy-MM-dd");
+            this.dtStart.Value = DateTime.Now.AddDays(-7.0).Date;
+            this.dtEnd.Value = DateTime.Now.AddDays(1.0).Date;
             this.treeDevice.Nodes.Clear();
             if ((GlobalClass.dtDeviceGroup != null) && (GlobalClass.dtDeviceGroup.Count > 0))
             {

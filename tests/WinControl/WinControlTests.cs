@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using EvriTo.WinControl;
+using Mono.Data.Sqlite;
+using PrireRex.Core;
+using PrireRex.Framework;
+using PrireRex.Model;
+using PrireRex.ObtaRa;
+using Xunit;
+using File = System.IO.File;
+
+namespace PrireRex.Tests.WinControl
+{
+    /// <summary>
+    /// The pages and dialogs of 008 against the stand-ins of stubs/cloud (through http_proxy) and
+    /// the camera SDK stand-in, signed in as the Login form does.
+    /// </summary>
+    public class WinControlTests
+    {
+        private static readonly object SignInLock = new object();
+
+        private static void SignIn()
+        {
+            lock (SignInLock)
+            {
+                GlobalClass.sysConfig = new SysConfig();
+                var login = new ServiceLogin();
+                LoginUserInfo user = GlobalClass.LUserInfo = login.LoginInService("admin", "admin123");
+                GlobalClass.hstDeviceList = login.getDeviceList(user.SessionId, user.UserCelId);
+                GlobalClass.hstShareDevices = login.getShareDeviceList(user.SessionId, user.UserCelId);
+                var service = new GetVELTETRAService();
+                GlobalClass.dtDeviceGroup = service.getDeviceGroup(service.getGroupInfo(user.UserCelId), GlobalClass.hstDeviceList);
+                GlobalClass.dtGisMap = service.getGISMap(user.UserCelId);
+                SqliteHelper.GetDBDataTable("User",
+                    "create table if not exists OpenAlarm" + user.UserCelId + "(Uid text,SendTime text,Io text,Rea text);" +
+                    "create table if not exists Area" + user.UserCelId + "(AreaID integer primary key autoincrement,AreaFZR text,AreaTEL text,AreaName text,ParentID integer);" +
+                    "create table if not exists UserInfo" + user.UserCelId + "(UserID integer primary key autoincrement,UserName text,UAddress text,UName1 text,UTel1 text,UserType text,AreaID integer,Device text);");
+            }
+        }
+
+        private static T Find<T>(Control root, string name) where T : Control
+        {
+            return (T)root.Controls.Find(name, true).Single();
+        }
+
+        private static ItemDevice FirstDevice()
+        {
+            return GlobalClass.hstDeviceList.Values.Cast<ItemDevice>().OrderBy(d => d.CameraIn).First();
+        }
+
+        [Fact]
+        public void Pages_InitialiseFromTheSignedInUser()
+        {
+            SignIn();
+            string root = "admin   (" + GlobalClass.hstDeviceList.Count + ")";
+            using (var monitor = new MeVideoMonitor())
+            {
+                monitor.InitMonitor();
+                monitor.InitDevice();
+                TreeView tree = Find<TreeView>(monitor, "treeDevice");
+                Assert.Equal(root, tree.Nodes[0].Text);
+                Assert.Equal(5, tree.ImageList.Images.Count);
+                // A device node dragged inside the tree is accepted.
+                var drag = new DragEventArgs(new DataObject(tree.Nodes[0].Nodes[0]), 0, 0, 0, DragDropEffects.Move, DragDropEffects.None);
+                typeof(Control).GetMethod("OnDragEnter", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree, new object[] { drag });
+                Assert.Equal(DragDropEffects.Move, drag.Effect);
+            }
+            using (var warning = new MeVideoWarning())
+            {
+                warning.InitAlarm();
+                Assert.Equal(root, Find<TreeView>(warning, "treeDevice").Nodes[0].Text);
+            }
+            using (var replay = new MeVideoReplay())
+            {
+                replay.InitDevice();
+                Assert.Equal(root, Find<TreeView>(replay, "treeDevice").Nodes[0].Text);
+            }
+            using (var group = new MeVideoGroup())
+            {
+                group.InitGroup();
+                Assert.NotEmpty(Find<TreeView>(group, "treeDevice").Nodes);
+            }
+            using (var map = new MeVideoGISMap())
+            {
+                map.InitGISMap();
+                Assert.Equal(root, Find<TreeView>(map, "treeDevice").Nodes[0].Text);
+            }
+            using (var users = new MeVideoUserInfo())
+            {
+                users.InitUser();
+            }
+            using (var setting = new MeVideoSetting())
+            {
+                GlobalClass.sysConfig.AlarmMusic = "ALARM4";
+                setting.InitConfig();
+                Assert.Equal("ALARM4", Find<ComboBox>(setting, "cbAlarmMusic").Text);
+            }
+        }
+
+        [Fact]
+        public void Setting_SavedValuesAreReadBackByGetAppConfig()
+        {
+            string configPath = Application.ExecutablePath + ".config";
+            string backup = File.Exists(configPath) ? File.ReadAllText(configPath) : null;
+            if (backup == null)
+                File.WriteAllText(configPath, "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings></appSettings></configuration>");
+            try
+            {
+                GlobalClass.sysConfig = new SysConfig();
+                using (var form = new Form())
+                {
+                    var setting = new MeVideoSetting();
+                    form.Controls.Add(setting);
+                    form.Show();
+                    setting.InitConfig();
+                    Find<NumericUpDown>(setting, "nudCarouselSecond").Value = 25;
+                    Find<ComboBox>(setting, "cbAlarmMusic").SelectedItem = "ALARM3";
+                    Find<CheckBox>(setting, "cbAlarmTip2").Checked = true;
+                    Find<ComboBox>(setting, "cbAlarmWindow").SelectedIndex = 0;
+                    Find<Button>(setting, "btnSave").PerformClick();
+                    Assert.Equal("保存成功", Find<Label>(setting, "lbTip").Text);
+                }
+                SysConfig read = GetMegoEyes.GetAppConfig(configPath);
+                Assert.Equal(25, read.CarouselSecond);
+                Assert.Equal("ALARM3", read.AlarmMusic);
+                Assert.True(read.IsAlarmTip2);
+                Assert.False(read.IsAlarmTip1);
+                Assert.Equal(0, read.AlarmWindow);
+                Assert.Equal(25, GlobalClass.sysConfig.CarouselSecond);
+            }
+            finally
+            {
+                if (backup == null)
+                    File.Delete(configPath);
+                else
+                    File.WriteAllText(configPath, backup);
+            }
+        }
+
+        [Fact]
+        public void Customer_AddedAndModifiedThroughMeUserInfo()
+        {
+            SignIn();
+            string id = GlobalClass.LUserInfo.UserCelId;
+            string name = "客户" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            SqliteHelper.GetDBDataTable("User", "insert into Area" + id + " (AreaFZR,AreaTEL,AreaName,ParentID) values('张三','123','东区',-1)");
+            string uid = FirstDevice().CameraIn;
+            var changes = new List<string>();
+
+            using (var add = new MeUserInfo { bAdd = true })
+            {
+                add.DataChange += (s, e) => changes.Add(e.name);
+                add.Show();
+                Find<TextBox>(add, "tbUserName").Text = name;
+                Find<TextBox>(add, "tbUserType").Text = "门店";
+                CheckedListBox devices = Find<CheckedListBox>(add, "clbDevice");
+                devices.SetItemChecked(devices.Items.Cast<KeyValuePair<string, string>>().ToList().FindIndex(d => d.Key == uid), true);
+                Find<Button>(add, "btnSave").PerformClick();
+            }
+            Assert.Equal(new[] { name }, changes);
+            DataTable row = SqliteHelper.GetDBDataTable("User", "select UserID,Device,UserType from UserInfo" + id + " where UserName=@n", new SqliteParameter("@n", name));
+            Assert.Equal(uid, row.Rows[0]["Device"]);
+            Assert.Equal("门店", row.Rows[0]["UserType"]);
+
+            using (var modify = new MeUserInfo { bAdd = false, UserId = row.Rows[0]["UserID"].ToString() })
+            {
+                modify.Show();
+                Assert.Equal(name, Find<TextBox>(modify, "tbUserName").Text);
+                Assert.Equal(new[] { uid }, Find<CheckedListBox>(modify, "clbDevice").CheckedItems.Cast<KeyValuePair<string, string>>().Select(d => d.Key));
+                Find<TextBox>(modify, "tbTel").Text = "555";
+                Find<Button>(modify, "btnSave").PerformClick();
+            }
+            Assert.Equal("555", SqliteHelper.GetDBDataTable("User", "select UTel1 from UserInfo" + id + " where UserName=@n", new SqliteParameter("@n", name)).Rows[0][0]);
+        }
+
+        [Fact]
+        public void Dialogs_OpenForACameraAlarm()
+        {
+            SignIn();
+            ItemDevice device = FirstDevice();
+            SqliteHelper.GetDBDataTable("User", "insert into OpenAlarm" + GlobalClass.LUserInfo.UserCelId + "(Uid,SendTime,Io,Rea) values(@u,@t,'10','2')",
+                new SqliteParameter("@u", device.CameraIn), new SqliteParameter("@t", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
+
+            using (var real = new RealAlarmForm { deviceItem = device, DevSn = device.CameraIn, DtAlarm = DateTime.Now, stralarmType = "门磁报警", alarmForm = "外部输入" })
+            {
+                real.Show();
+                for (int i = 0; i < 50 && Find<ListView>(real, "lvAlarm").Items.Count == 0; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(100);
+                }
+                Assert.NotEmpty(Find<ListView>(real, "lvAlarm").Items);
+                // The sound stops at tick 10; a repeated alarm (isecond back to 0) starts it again.
+                MethodInfo tick = typeof(RealAlarmForm).GetMethod("playTimer_Tick", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo player = typeof(RealAlarmForm).GetField("SoSoftPlayer", BindingFlags.NonPublic | BindingFlags.Instance);
+                real.isecond = 10;
+                tick.Invoke(real, new object[] { null, EventArgs.Empty });
+                Assert.Null(player.GetValue(real));
+                real.isecond = 0;
+                tick.Invoke(real, new object[] { null, EventArgs.Empty });
+                Assert.NotNull(player.GetValue(real));
+                real.Close();
+            }
+            using (var alarm = new AlarmForm { deviceItem = device, DtAlarm = DateTime.Now, stralarmType = "门磁报警", alarmForm = "外部输入" })
+            {
+                alarm.Show();
+                alarm.Close();
+            }
+            using (var gis = new GISVideo { deviceItem = device })
+            {
+                gis.Show();
+                gis.Close();
+            }
+        }
+    }
+}
