@@ -329,11 +329,13 @@ namespace PrireRex.Framework
                 StringBuilder builder = new StringBuilder();
                 HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(strUrl);
                 webRequest.Timeout = timeout;
-                HttpWebResponse httpWebResponse = (HttpWebResponse)webRequest.GetResponse();
-                StreamReader sr = new StreamReader(httpWebResponse.GetResponseStream(), System.Text.Encoding.Default);
-                while (-1 != sr.Peek())
+                using (HttpWebResponse httpWebResponse = (HttpWebResponse)webRequest.GetResponse())
+                using (StreamReader sr = new StreamReader(httpWebResponse.GetResponseStream(), System.Text.Encoding.Default))
                 {
-                    builder.Append(sr.ReadLine());
+                    while (-1 != sr.Peek())
+                    {
+                        builder.Append(sr.ReadLine());
+                    }
                 }
                 return builder.ToString();
             }
@@ -354,11 +356,13 @@ namespace PrireRex.Framework
             {
                 StringBuilder builder = new StringBuilder();
                 HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(strUrl);
-                HttpWebResponse httpWebResponse = (HttpWebResponse)webRequest.GetResponse();
-                StreamReader sr = new StreamReader(httpWebResponse.GetResponseStream(), System.Text.Encoding.GetEncoding(strEncode));
-                while (-1 != sr.Peek())
+                using (HttpWebResponse httpWebResponse = (HttpWebResponse)webRequest.GetResponse())
+                using (StreamReader sr = new StreamReader(httpWebResponse.GetResponseStream(), System.Text.Encoding.GetEncoding(strEncode)))
                 {
-                    builder.Append(sr.ReadLine());
+                    while (-1 != sr.Peek())
+                    {
+                        builder.Append(sr.ReadLine());
+                    }
                 }
                 return builder.ToString();
             }
@@ -424,11 +428,13 @@ namespace PrireRex.Framework
                 webRequest.Timeout = timeout;
                 NetworkCredential credential = new NetworkCredential(username, strpassword);
                 webRequest.Credentials = credential;
-                HttpWebResponse httpWebResponse = (HttpWebResponse)webRequest.GetResponse();
-                StreamReader sr = new StreamReader(httpWebResponse.GetResponseStream(), System.Text.Encoding.Default);
-                while (-1 != sr.Peek())
+                using (HttpWebResponse httpWebResponse = (HttpWebResponse)webRequest.GetResponse())
+                using (StreamReader sr = new StreamReader(httpWebResponse.GetResponseStream(), System.Text.Encoding.Default))
                 {
-                    builder.Append(sr.ReadLine());
+                    while (-1 != sr.Peek())
+                    {
+                        builder.Append(sr.ReadLine());
+                    }
                 }
                 return builder.ToString();
             }
