@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -51,6 +52,15 @@ namespace PrireRex.Tests.WinControl
         private static ItemDevice FirstDevice()
         {
             return GlobalClass.hstDeviceList.Values.Cast<ItemDevice>().OrderBy(d => d.CameraIn).First();
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            for (int i = 0; i < 150 && !done(); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(100);
+            }
         }
 
         [Fact]
@@ -215,6 +225,73 @@ namespace PrireRex.Tests.WinControl
             {
                 gis.Show();
                 gis.Close();
+            }
+        }
+
+        [Fact]
+        public void Replay_ListsAndPlaysLocalAndSdCardRecordings()
+        {
+            SignIn();
+            ItemDevice device = FirstDevice();
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, device.CameraNickName));
+            // Half a second of 8 kHz 8-bit silence.
+            using (var w = new BinaryWriter(File.Create(Path.Combine(dir, device.CameraNickName, "rec.avi"))))
+            {
+                w.Write(System.Text.Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + 4000); w.Write(System.Text.Encoding.ASCII.GetBytes("WAVEfmt "));
+                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(8000); w.Write((short)1); w.Write((short)8);
+                w.Write(System.Text.Encoding.ASCII.GetBytes("data")); w.Write(4000); w.Write(Enumerable.Repeat((byte)128, 4000).ToArray());
+            }
+            GlobalClass.sysConfig.VodiePath = dir;
+            using (var form = new Form { Size = new Size(1000, 700) })
+            {
+                var replay = new MeVideoReplay { Dock = DockStyle.Fill };
+                form.Controls.Add(replay);
+                form.Show();
+                replay.InitDevice();
+                TreeView tree = Find<TreeView>(replay, "treeDevice");
+                tree.SelectedNode = tree.Nodes.Find(device.CameraIn, true)[0];
+                typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(tree.SelectedNode, MouseButtons.Left, 2, 0, 0) });
+                ListView list = Find<ListView>(replay, "serchresListView");
+                Button search = Find<Button>(replay, "btnSearch");
+                VLCPlayer player = Find<VLCPlayer>(replay, "vlcPlayer1");
+
+                Find<RadioButton>(replay, "rbLocation").Checked = true;
+                search.PerformClick();
+                Pump(() => player.isPlaying);
+                Assert.Single(list.Items);
+                Assert.Equal(0.5, player.duration, 1);
+
+                Find<DateTimePicker>(replay, "vTimePicker1").Value = DateTime.Today;
+                Find<RadioButton>(replay, "rbSDCard").Checked = true;
+                search.PerformClick();
+                Pump(() => search.Enabled && list.Items.Count > 0 && player.isPlaying);
+                Assert.NotEmpty(list.Items);
+                Assert.True(player.cameraItem.IsRecordPlaybacking);
+            }
+        }
+
+        [Fact]
+        public void Monitor_PlaysLiveVideoOfADoubleClickedDevice()
+        {
+            SignIn();
+            ItemDevice device = FirstDevice();
+            using (var form = new Form { Size = new Size(1000, 700) })
+            {
+                var monitor = new MeVideoMonitor { Dock = DockStyle.Fill };
+                form.Controls.Add(monitor);
+                form.Show();
+                monitor.InitMonitor();
+                TreeView tree = Find<TreeView>(monitor, "treeDevice");
+                tree.SelectedNode = tree.Nodes.Find(device.CameraIn, true)[0];
+                typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(tree.SelectedNode, MouseButtons.Left, 2, 0, 0) });
+                VideoPlayer player = (VideoPlayer)Find<MyPanel>(monitor, "VideoPanel0").Controls[0];
+                Pump(() => player.cameraItem.IsPlaying);
+                Assert.Equal(device.CameraNickName, player.cameraItem.CameraName);
+                Assert.True(player.cameraItem.IsPlaying);
+                player.CloseVideo(false);
             }
         }
     }
