@@ -63,6 +63,26 @@ namespace PrireRex.Tests.WinControl
             }
         }
 
+        private static Form ShowPage(Control page)
+        {
+            var form = new Form { Size = new Size(1000, 700) };
+            page.Dock = DockStyle.Fill;
+            form.Controls.Add(page);
+            form.Show();
+            return form;
+        }
+
+        /// <summary>
+        /// As a user does: a left double-click on the device's node of the page's device tree.
+        /// </summary>
+        private static void DoubleClickDevice(Control page, ItemDevice device)
+        {
+            TreeView tree = Find<TreeView>(page, "treeDevice");
+            tree.SelectedNode = tree.Nodes.Find(device.CameraIn, true)[0];
+            typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(tree.SelectedNode, MouseButtons.Left, 2, 0, 0) });
+        }
+
         [Fact]
         public void Pages_InitialiseFromTheSignedInUser()
         {
@@ -122,11 +142,9 @@ namespace PrireRex.Tests.WinControl
             try
             {
                 GlobalClass.sysConfig = new SysConfig();
-                using (var form = new Form())
+                var setting = new MeVideoSetting();
+                using (ShowPage(setting))
                 {
-                    var setting = new MeVideoSetting();
-                    form.Controls.Add(setting);
-                    form.Show();
                     setting.InitConfig();
                     Find<NumericUpDown>(setting, "nudCarouselSecond").Value = 25;
                     Find<ComboBox>(setting, "cbAlarmMusic").SelectedItem = "ALARM3";
@@ -243,16 +261,11 @@ namespace PrireRex.Tests.WinControl
                 w.Write(System.Text.Encoding.ASCII.GetBytes("data")); w.Write(4000); w.Write(Enumerable.Repeat((byte)128, 4000).ToArray());
             }
             GlobalClass.sysConfig.VodiePath = dir;
-            using (var form = new Form { Size = new Size(1000, 700) })
+            var replay = new MeVideoReplay();
+            using (ShowPage(replay))
             {
-                var replay = new MeVideoReplay { Dock = DockStyle.Fill };
-                form.Controls.Add(replay);
-                form.Show();
                 replay.InitDevice();
-                TreeView tree = Find<TreeView>(replay, "treeDevice");
-                tree.SelectedNode = tree.Nodes.Find(device.CameraIn, true)[0];
-                typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(tree.SelectedNode, MouseButtons.Left, 2, 0, 0) });
+                DoubleClickDevice(replay, device);
                 ListView list = Find<ListView>(replay, "serchresListView");
                 Button search = Find<Button>(replay, "btnSearch");
                 VLCPlayer player = Find<VLCPlayer>(replay, "vlcPlayer1");
@@ -277,16 +290,11 @@ namespace PrireRex.Tests.WinControl
         {
             SignIn();
             ItemDevice device = FirstDevice();
-            using (var form = new Form { Size = new Size(1000, 700) })
+            var monitor = new MeVideoMonitor();
+            using (ShowPage(monitor))
             {
-                var monitor = new MeVideoMonitor { Dock = DockStyle.Fill };
-                form.Controls.Add(monitor);
-                form.Show();
                 monitor.InitMonitor();
-                TreeView tree = Find<TreeView>(monitor, "treeDevice");
-                tree.SelectedNode = tree.Nodes.Find(device.CameraIn, true)[0];
-                typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(tree.SelectedNode, MouseButtons.Left, 2, 0, 0) });
+                DoubleClickDevice(monitor, device);
                 VideoPlayer player = (VideoPlayer)Find<MyPanel>(monitor, "VideoPanel0").Controls[0];
                 Pump(() => player.cameraItem.IsPlaying);
                 Assert.Equal(device.CameraNickName, player.cameraItem.CameraName);
