@@ -119,6 +119,8 @@ namespace EvriTo.WinControl
         /// </summary>
         public void Init()
         {
+            // 从SD卡回放切换过来时先断开相机
+            UnInitSDCard();
             if (_player != IntPtr.Zero)
                 return;
             _vlc = libvlc_new(0, null);
@@ -198,6 +200,8 @@ namespace EvriTo.WinControl
         /// </summary>
         public void InitSDCard()
         {
+            // 换设备检索时先断开上一台相机
+            UnInitSDCard();
             panVideo.Visible = false;
             _sdPlayer = new VideoPlayer();
             _sdPlayer.Dock = DockStyle.Fill;
