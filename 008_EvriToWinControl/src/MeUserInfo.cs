@@ -23,6 +23,7 @@ namespace EvriTo.WinControl
         private TextBox tbTel;
         private TextBox tbUserType;
         private ComboBox cbArea;
+        private Button btnArea;
         private CheckedListBox clbDevice;
         private Button btnSave;
         private Button btnCanel;
@@ -33,14 +34,12 @@ namespace EvriTo.WinControl
             this.Load += new EventHandler(MeUserInfo_Load);
             this.btnSave.Click += new EventHandler(btnSave_Click);
             this.btnCanel.Click += new EventHandler(btnCanel_Click);
+            this.btnArea.Click += new EventHandler(btnArea_Click);
         }
 
         private void MeUserInfo_Load(object sender, EventArgs e)
         {
-            DataTable dtArea = SqliteHelper.GetDBDataTable("User", "select AreaID,AreaName from Area" + GlobalClass.LUserInfo.UserCelId);
-            cbArea.DisplayMember = "AreaName";
-            cbArea.ValueMember = "AreaID";
-            cbArea.DataSource = dtArea;
+            InitArea();
 
             foreach (ItemDevice device in GlobalClass.hstDeviceList.Values)
             {
@@ -67,6 +66,29 @@ namespace EvriTo.WinControl
                     }
                 }
             }
+        }
+
+        private void InitArea()
+        {
+            DataTable dtArea = SqliteHelper.GetDBDataTable("User", "select AreaID,AreaName from Area" + GlobalClass.LUserInfo.UserCelId);
+            cbArea.DisplayMember = "AreaName";
+            cbArea.ValueMember = "AreaID";
+            cbArea.DataSource = dtArea;
+        }
+
+        /// <summary>
+        /// 区域管理,关闭后重新读取区域列表
+        /// </summary>
+        private void btnArea_Click(object sender, EventArgs e)
+        {
+            MeAreaSetting dlg = new MeAreaSetting();
+            dlg.DataChange += new MeAreaSetting.DataChangeHandler(AreaChanged);
+            dlg.ShowDialog();
+        }
+
+        private void AreaChanged(object sender, DataChangeEventArgs e)
+        {
+            InitArea();
         }
 
         private void btnSave_Click(object sender, EventArgs e)
@@ -128,13 +150,15 @@ namespace EvriTo.WinControl
             tbTel = this.AddRow("tbTel", "联系电话", new TextBox { Width = 260 }, 100, ref top);
             tbUserType = this.AddRow("tbUserType", "机构类型", new TextBox { Width = 260 }, 100, ref top);
             cbArea = this.AddRow("cbArea", "所在区域", new ComboBox { Width = 260, DropDownStyle = ComboBoxStyle.DropDownList }, 100, ref top);
+            btnArea = new Button { Name = "btnArea", Text = "区域管理", Location = new Point(cbArea.Right + 6, cbArea.Top - 1), Size = new Size(76, 24) };
+            this.Controls.Add(btnArea);
             clbDevice = this.AddRow("clbDevice", "关联设备", new CheckedListBox { Size = new Size(260, 150), CheckOnClick = true, DisplayMember = "Value" }, 100, ref top);
             top += 120;
             btnSave = new Button { Name = "btnSave", Text = "保 存", Location = new Point(100, top), Size = new Size(90, 30) };
             btnCanel = new Button { Name = "btnCanel", Text = "取 消", Location = new Point(210, top), Size = new Size(90, 30) };
             this.Controls.Add(btnSave);
             this.Controls.Add(btnCanel);
-            this.ClientSize = new Size(400, top + 50);
+            this.ClientSize = new Size(460, top + 50);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;

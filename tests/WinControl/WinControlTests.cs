@@ -171,12 +171,20 @@ namespace PrireRex.Tests.WinControl
         }
 
         [Fact]
-        public void Customer_AddedAndModifiedThroughMeUserInfo()
+        public void Customers_AreaAddedThenCustomerAddedAndModified()
         {
             SignIn();
             string id = GlobalClass.LUserInfo.UserCelId;
             string name = "客户" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            SqliteHelper.GetDBDataTable("User", "insert into Area" + id + " (AreaFZR,AreaTEL,AreaName,ParentID) values('张三','123','东区',-1)");
+            using (var area = new MeAreaSetting())
+            {
+                area.Show();
+                Find<TextBox>(area, "tbAreaName").Text = "东区";
+                Find<TextBox>(area, "tbFZR").Text = "张三";
+                Find<TextBox>(area, "tbFZRTel").Text = "123";
+                Find<Button>(area, "btnSave").PerformClick();
+                Assert.Contains(Find<TreeView>(area, "tvArea").Nodes.Cast<TreeNode>(), n => n.Text == "东区");
+            }
             string uid = FirstDevice().CameraIn;
             var changes = new List<string>();
 
