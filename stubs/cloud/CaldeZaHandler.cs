@@ -33,7 +33,7 @@ namespace Cloud
                         new XElement("UpdateUrl", "http://updates.example/AutoUpdater"),
                         new XElement("MainVersion", Store.MainVersion),
                         new XElement("LastUpdateTime", DateTime.Today.ToString("yyyy-MM-dd HH:mm:ss")),
-                        new XElement("UpdateDescription", "当前已是最新版本"))).ToString());
+                        new XElement("UpdateDescription", "当前已是最新版本"))).ToString(SaveOptions.DisableFormatting));
                     return;
                 }
                 if (type == "Save")

@@ -90,7 +90,7 @@ namespace Cloud
                     }
                 }
                 context.Response.ContentType = "text/xml";
-                context.Response.Write(reply.ToString());
+                context.Response.Write(reply.ToString(SaveOptions.DisableFormatting));
             }
         }
 
@@ -171,7 +171,7 @@ namespace Cloud
         {
             context.Response.StatusCode = status;
             context.Response.ContentType = "text/xml";
-            context.Response.Write(new XElement("error", new XElement("code", code), new XElement("message", message)).ToString());
+            context.Response.Write(new XElement("error", new XElement("code", code), new XElement("message", message)).ToString(SaveOptions.DisableFormatting));
         }
 
         private static string Md5(byte[] data)
