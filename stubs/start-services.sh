@@ -22,7 +22,7 @@ fi
 if ! alive "$RUN_DIR/fastcgi.pid"; then
     # the proxy settings of the caller are not for the stand-in itself
     env -u http_proxy -u HTTP_PROXY MONO_SHARED_DIR="$RUN_DIR" \
-        fastcgi-mono-server4 /applications=/:"$APP" /socket=tcp:127.0.0.1:9180 /printlog=False \
+        fastcgi-mono-server4 /applications=/:"$APP",/websync-azure:"$HERE/../tests/WebSyncAzure/App" /socket=tcp:127.0.0.1:9180 /printlog=False \
         >"$RUN_DIR/fastcgi.log" 2>&1 &
     echo $! >"$RUN_DIR/fastcgi.pid"
 fi
