@@ -61,8 +61,9 @@ fi
 
 # Wait until the app answers (the first request compiles it).
 for i in $(seq 1 60); do
-    if curl -s -o /dev/null -m 30 -w '%{http_code}' -x http://127.0.0.1:8180 \
-        "http://www.surveillance-portal.example/CaldeZaHandler.ashx?method=AutoUpdater&type=AutoUpdater" | grep -q 200; then
+    if timeout 30 bash -c 'exec 3<>/dev/tcp/127.0.0.1/8180 &&
+        printf "GET http://www.surveillance-portal.example/CaldeZaHandler.ashx?method=AutoUpdater&type=AutoUpdater HTTP/1.0\r\nHost: www.surveillance-portal.example\r\n\r\n" >&3 &&
+        head -n 1 <&3 | grep -q " 200 "' 2>/dev/null; then
         exit 0
     fi
     sleep 1
