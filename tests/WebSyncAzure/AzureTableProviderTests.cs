@@ -63,6 +63,9 @@ namespace PrireRex.Tests.WebSyncAzure
             string item;
             Assert.True(received.TryTake(out item, TimeSpan.FromSeconds(15)), "nothing was delivered");
             Assert.Equal(channel + " {\"n\":1} \"bob\"", item);
+
+            // A delivered message is marked in the delivered table, so the next polls don't bring it again.
+            Assert.False(received.TryTake(out item, TimeSpan.FromSeconds(1)), "delivered again: " + item);
             subscriber.Disconnect(new DisconnectArgs { Synchronous = true });
             publisher.Disconnect(new DisconnectArgs { Synchronous = true });
         }
