@@ -125,7 +125,8 @@ namespace PrireRexOS
             config.IsAutoLogin = chkAutoLogin.Checked;
             config.LoginPwd = chkRemember.Checked ? Unitily.DesEncrypt(strPwd, PwdKey) : "";
 
-            string configPath = Application.ExecutablePath + ".config";
+            // The configuration file the program runs with, PrireRexOS.exe.config beside the executable.
+            string configPath = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
             if (System.IO.File.Exists(configPath))
             {
                 Unitily.SetAppConfig(configPath, "LoginUser", config.LoginUser);
