@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -21,6 +22,8 @@ namespace PrireRexOS
         /// </summary>
         private const string PwdKey = "PrireRex";
 
+        private BackgroundWorker bwLogin;    //后台登录
+
         public Login()
         {
             InitializeComponent();
@@ -32,6 +35,10 @@ namespace PrireRexOS
             this.btnLogin.Click += new EventHandler(btnLogin_Click);
             this.chkRemember.CheckedChanged += new EventHandler(chkRemember_CheckedChanged);
             this.chkAutoLogin.CheckedChanged += new EventHandler(chkAutoLogin_CheckedChanged);
+
+            bwLogin = new BackgroundWorker();
+            bwLogin.DoWork += new DoWorkEventHandler(bwLogin_DoWork);
+            bwLogin.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bwLogin_RunWorkerCompleted);
         }
 
         void Login_Load(object sender, EventArgs e)
@@ -81,37 +88,50 @@ namespace PrireRexOS
             lbTip.Text = "正在登录...";
             btnLogin.Enabled = false;
             this.Cursor = Cursors.WaitCursor;
-            try
+            bwLogin.RunWorkerAsync(new string[] { strUser, strPwd });
+        }
+
+        /// <summary>
+        /// 后台登录并读取用户数据(Mono下在界面线程上同步调用WCF会与界面消息循环死锁)
+        /// </summary>
+        void bwLogin_DoWork(object sender, DoWorkEventArgs e)
+        {
+            string[] account = (string[])e.Argument;
+            ServiceLogin serviceLogin = new ServiceLogin();
+            LoginUserInfo loginInfo = serviceLogin.LoginInService(account[0], account[1]);
+            //106：登录成功
+            if (loginInfo != null && loginInfo.Code == 106)
             {
-                ServiceLogin serviceLogin = new ServiceLogin();
-                LoginUserInfo loginInfo = serviceLogin.LoginInService(strUser, strPwd);
-                if (loginInfo == null)
-                {
-                    lbTip.Text = "无法连接服务器，请检查网络！";
-                    return;
-                }
-                //106：登录成功
-                if (loginInfo.Code != 106)
-                {
-                    lbTip.Text = string.IsNullOrEmpty(loginInfo.Message) ? "用户名或密码错误！" : loginInfo.Message;
-                    return;
-                }
                 GlobalClass.LUserInfo = loginInfo;
-                SaveLoginConfig(strUser, strPwd);
                 LoadUserData(serviceLogin);
                 CreateUserTables(loginInfo.UserCelId);
-                this.DialogResult = DialogResult.OK;
             }
-            catch (Exception ex)
+            e.Result = loginInfo;
+        }
+
+        void bwLogin_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            btnLogin.Enabled = true;
+            this.Cursor = Cursors.Default;
+            if (e.Error != null)
             {
-                GlobalClass.log.Error("登录" + ex.ToString());
-                lbTip.Text = "登录失败：" + ex.Message;
+                GlobalClass.log.Error("登录" + e.Error.ToString());
+                lbTip.Text = "登录失败：" + e.Error.Message;
+                return;
             }
-            finally
+            LoginUserInfo loginInfo = (LoginUserInfo)e.Result;
+            if (loginInfo == null)
             {
-                btnLogin.Enabled = true;
-                this.Cursor = Cursors.Default;
+                lbTip.Text = "无法连接服务器，请检查网络！";
+                return;
             }
+            if (loginInfo.Code != 106)
+            {
+                lbTip.Text = string.IsNullOrEmpty(loginInfo.Message) ? "用户名或密码错误！" : loginInfo.Message;
+                return;
+            }
+            SaveLoginConfig(loginInfo.UserCelId, loginInfo.UserPassword);
+            this.DialogResult = DialogResult.OK;
         }
 
         /// <summary>

@@ -37,7 +37,10 @@ namespace PrireRex.Tests.Program
             login.Show();
             Find<TextBox>(login, "txtUser").Text = user;
             Find<TextBox>(login, "txtPwd").Text = password;
-            Find<Button>(login, "btnLogin").PerformClick();
+            Button btnLogin = Find<Button>(login, "btnLogin");
+            btnLogin.PerformClick();
+            // The sign-in runs in the background; the button is enabled again when it has finished.
+            PumpUntil(() => btnLogin.Enabled, 60);
             return login;
         }
 
