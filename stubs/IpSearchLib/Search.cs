@@ -2,6 +2,7 @@
 // devices: each searcher sends one UDP probe from the given local address and reports every host
 // that answers, with what the answer tells. Hikvision-style cameras are probed with an XML inquiry on
 // 239.255.255.250:37020; the other makers' searchers send a WS-Discovery probe on 239.255.255.250:3702.
+// IPSEARCH_PROBE_ADDRESS, where set, replaces that group address (127.0.0.1 keeps runs on this machine).
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -42,9 +43,12 @@ namespace IpSearchLib
     /// </summary>
     public abstract class Searcher
     {
+        protected static readonly IPAddress ProbeAddress =
+            IPAddress.Parse(Environment.GetEnvironmentVariable("IPSEARCH_PROBE_ADDRESS") ?? "239.255.255.250");
+
         public abstract DeviceTypeEnum SearchType { get; }
 
-        public virtual IPEndPoint Target => new IPEndPoint(IPAddress.Parse("239.255.255.250"), 3702);
+        public virtual IPEndPoint Target => new IPEndPoint(ProbeAddress, 3702);
 
         public virtual string Probe =>
             "<?xml version=\"1.0\" encoding=\"utf-8\"?><e:Envelope xmlns:e=\"http://www.w3.org/2003/05/soap-envelope\" xmlns:w=\"http://schemas.xmlsoap.org/ws/2004/08/addressing\" xmlns:d=\"http://schemas.xmlsoap.org/ws/2005/04/discovery\">" +
@@ -69,7 +73,7 @@ namespace IpSearchLib
     {
         public override DeviceTypeEnum SearchType => DeviceTypeEnum.Hk;
 
-        public override IPEndPoint Target => new IPEndPoint(IPAddress.Parse("239.255.255.250"), 37020);
+        public override IPEndPoint Target => new IPEndPoint(ProbeAddress, 37020);
 
         public override string Probe =>
             "<?xml version=\"1.0\" encoding=\"utf-8\"?><Probe><Uuid>" + Guid.NewGuid().ToString().ToUpper() + "</Uuid><Types>inquiry</Types></Probe>";
