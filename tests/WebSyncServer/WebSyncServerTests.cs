@@ -138,8 +138,8 @@ namespace PrireRex.Tests.WebSyncServer
             string clientId = Post("[{\"channel\":\"/meta/handshake\",\"version\":\"1.0\",\"supportedConnectionTypes\":[\"long-polling\"]}]").ClientId;
             Assert.True(SubscribeById(clientId));
 
-            // timeout 5000 + reconnectInterval 250 + latencyBuffer 1000 (stubs/cloud/Web.config), checked every second
-            DateTime until = DateTime.UtcNow.AddSeconds(20);
+            // timeout 5000 (stubs/cloud/Web.config) + reconnectInterval 250 + latencyBuffer 10000, checked every 10 s
+            DateTime until = DateTime.UtcNow.AddSeconds(40);
             while (SubscribeById(clientId) && DateTime.UtcNow < until)
             {
                 System.Threading.Thread.Sleep(500);
