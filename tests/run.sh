@@ -7,5 +7,5 @@ cd "$(dirname "$0")/.."
 dotnet build PrireRex.slnx
 bash stubs/start-services.sh
 trap 'bash stubs/start-services.sh stop' EXIT
-http_proxy=http://127.0.0.1:8180 MONO_IOMAP=all IPSEARCH_PROBE_ADDRESS=127.0.0.1 xvfb-run -a dotnet test tests/PrireRex.Tests.csproj --no-build \
+http_proxy=http://127.0.0.1:8180 IPSEARCH_PROBE_ADDRESS=127.0.0.1 xvfb-run -a dotnet test tests/PrireRex.Tests.csproj --no-build \
     || { tail -n 60 "${RUN_DIR:-${TMPDIR:-/tmp}/prirerex-stubs}/nginx-access.log" | cut -c 1-200; exit 1; }

@@ -29,9 +29,9 @@ namespace PrireRexOS
                 Application.SetCompatibleTextRenderingDefault(false);
                 //读取配置文件
                 GlobalClass.sysConfig = GetMegoEyes.GetAppConfig(Application.ExecutablePath + ".config");
-                if(GlobalClass.sysConfig.VodiePath.IndexOf(":\\")<=0)
+                if(!Path.IsPathRooted(GlobalClass.sysConfig.VodiePath))
                 {
-                    GlobalClass.sysConfig.VodiePath = Application.StartupPath + "\\" + GlobalClass.sysConfig.VodiePath;
+                    GlobalClass.sysConfig.VodiePath = Path.Combine(Application.StartupPath, GlobalClass.sysConfig.VodiePath);
                 }
                 //获得版本号
                 var Version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
@@ -56,7 +56,7 @@ namespace PrireRexOS
                     {
                         var webClient = new WebClient();
                         webClient.DownloadFile(new Uri("http://updates.example/AutoUpdater/update.zip"), "update.zip");
-                        Unitily.UnZipFile(Directory.GetCurrentDirectory() + @"\update.zip", Directory.GetCurrentDirectory(), null);
+                        Unitily.UnZipFile(Path.Combine(Directory.GetCurrentDirectory(), "update.zip"), Directory.GetCurrentDirectory(), null);
                     }
                     catch { }
                 }

@@ -215,15 +215,15 @@ namespace PrireRexOS
             else
             {
                 // The folder must exist before writing, so it is created on first close.
-                if (!Directory.Exists(Application.StartupPath + "\\User"))
+                if (!Directory.Exists(Path.Combine(Application.StartupPath, "User")))
                 {   //不存在创建目录
-                    Directory.CreateDirectory(Application.StartupPath + "\\User");
+                    Directory.CreateDirectory(Path.Combine(Application.StartupPath, "User"));
                 }
                 //保存新添的电子地图
                 String GISStr = Unitily.getGISGroup(GlobalClass.dtDeviceGroup, GlobalClass.dtGisMap);
                 // The map groups are saved per user. For example, UserCelId 1001 gives
                 // StartupPath\User\1001.config.
-                Unitily.WriteGISGroup(GISStr, Application.StartupPath + "\\User\\" + GlobalClass.LUserInfo.UserCelId + ".config");
+                Unitily.WriteGISGroup(GISStr, Path.Combine(Application.StartupPath, "User", GlobalClass.LUserInfo.UserCelId + ".config"));
             }
             RayNetSdk.COM_AVD_DEV_DeInit();   //停止ICE服务
             // ExitThread ends this thread's message loop after the map groups have been saved.

@@ -180,11 +180,11 @@ namespace EvriTo.WinControl
 
         public static void AlertPhotoWin(string CamName, string strPath)
         {
-            // A path without a drive separator is taken as relative to the startup folder. A
+            // A path that is not rooted is taken as relative to the startup folder. A
             // missing file shows no pop-up.
-            if (strPath.IndexOf(":\\") < 0)
+            if (!Path.IsPathRooted(strPath))
             {
-                strPath = Application.StartupPath + "\\" + strPath;
+                strPath = Path.Combine(Application.StartupPath, strPath);
             }
             if (System.IO.File.Exists(strPath))
             {

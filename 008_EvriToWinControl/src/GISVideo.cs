@@ -371,14 +371,14 @@ namespace EvriTo.WinControl
                     // The camera name becomes a folder name under the recording path and is
                     // created if it is absent.
                     string filePath = videoPlayer1.cameraItem.CameraName;
-                    if (!System.IO.Directory.Exists(GlobalClass.sysConfig.VodiePath + "\\" + filePath))
+                    if (!System.IO.Directory.Exists(Path.Combine(GlobalClass.sysConfig.VodiePath, filePath)))
                     {
-                        System.IO.Directory.CreateDirectory(GlobalClass.sysConfig.VodiePath + "\\" + filePath);
+                        System.IO.Directory.CreateDirectory(Path.Combine(GlobalClass.sysConfig.VodiePath, filePath));
                     }
                     // The recording target is VodiePath\CameraName\ plus a 14-digit timestamp down
                     // to the second with no extension, so two starts in the same second for one
                     // camera get the same path.
-                    if (videoPlayer1.StartRecord(GlobalClass.sysConfig.VodiePath + "\\" + filePath + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss")))
+                    if (videoPlayer1.StartRecord(Path.Combine(GlobalClass.sysConfig.VodiePath, filePath, System.DateTime.Now.ToString("yyyyMMddHHmmss"))))
                     {
                         this.btnVideo.Image = Properties.Resources.recstopvideo;
                         this.MonitorMenu.Items[(int)Enums.PlayIndexEnum.VIDEOMITEM].Text = "停止本地录像";
@@ -409,11 +409,11 @@ namespace EvriTo.WinControl
                 else
                 {
                     string filePath = videoPlayer1.cameraItem.CameraName;
-                    if (!System.IO.Directory.Exists(GlobalClass.sysConfig.VodiePath + "\\" + filePath))
+                    if (!System.IO.Directory.Exists(Path.Combine(GlobalClass.sysConfig.VodiePath, filePath)))
                     {
-                        System.IO.Directory.CreateDirectory(GlobalClass.sysConfig.VodiePath + "\\" + filePath);
+                        System.IO.Directory.CreateDirectory(Path.Combine(GlobalClass.sysConfig.VodiePath, filePath));
                     }
-                    if (videoPlayer1.StartRecord(GlobalClass.sysConfig.VodiePath + "\\" + filePath + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss")))
+                    if (videoPlayer1.StartRecord(Path.Combine(GlobalClass.sysConfig.VodiePath, filePath, System.DateTime.Now.ToString("yyyyMMddHHmmss"))))
                     {
                         this.btnVideo.Image = Properties.Resources.recstopvideo;
                         item.Text = "停止本地录像";
@@ -428,13 +428,13 @@ namespace EvriTo.WinControl
             if (videoPlayer1.cameraItem != null && videoPlayer1.cameraItem.IsPlaying)
             {
                 string filePath = videoPlayer1.cameraItem.CameraName;
-                if (!System.IO.Directory.Exists(GlobalClass.sysConfig.PhotographPath + "\\" + filePath))
+                if (!System.IO.Directory.Exists(Path.Combine(GlobalClass.sysConfig.PhotographPath, filePath)))
                 {
-                    System.IO.Directory.CreateDirectory(GlobalClass.sysConfig.PhotographPath + "\\" + filePath);
+                    System.IO.Directory.CreateDirectory(Path.Combine(GlobalClass.sysConfig.PhotographPath, filePath));
                 }
                 // Snapshot names have the same second-resolution 14-digit timestamp plus ".jpg",
                 // under PhotographPath\CameraName.
-                string fileName = GlobalClass.sysConfig.PhotographPath + "\\" + filePath + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
+                string fileName = Path.Combine(GlobalClass.sysConfig.PhotographPath, filePath, System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg");
                 videoPlayer1.CapturePhoto(fileName);
                 // Blocks the UI thread for 300 ms between asking for the capture and opening the
                 // photo window on the same path and folder name.
@@ -448,11 +448,11 @@ namespace EvriTo.WinControl
             if (videoPlayer1.cameraItem != null && videoPlayer1.cameraItem.IsPlaying)
             {
                 string filePath = videoPlayer1.cameraItem.CameraName;
-                if (!System.IO.Directory.Exists(GlobalClass.sysConfig.PhotographPath + "\\" + filePath))
+                if (!System.IO.Directory.Exists(Path.Combine(GlobalClass.sysConfig.PhotographPath, filePath)))
                 {
-                    System.IO.Directory.CreateDirectory(GlobalClass.sysConfig.PhotographPath + "\\" + filePath);
+                    System.IO.Directory.CreateDirectory(Path.Combine(GlobalClass.sysConfig.PhotographPath, filePath));
                 }
-                string fileName = GlobalClass.sysConfig.PhotographPath + "\\" + filePath + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
+                string fileName = Path.Combine(GlobalClass.sysConfig.PhotographPath, filePath, System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg");
                 videoPlayer1.CapturePhoto(fileName);
                 System.Threading.Thread.Sleep(300);
                 Common.AlertPhotoWin(filePath, fileName);

@@ -1032,13 +1032,13 @@ namespace EvriTo.WinControl
                     {
 
                         String vodiePath = videoPlayer.cameraItem.CameraName;
-                        if (!Directory.Exists(GlobalClass.sysConfig.VodiePath + "\\" + vodiePath))
+                        if (!Directory.Exists(Path.Combine(GlobalClass.sysConfig.VodiePath, vodiePath)))
                         {
-                            Directory.CreateDirectory(GlobalClass.sysConfig.VodiePath + "\\" + vodiePath);
+                            Directory.CreateDirectory(Path.Combine(GlobalClass.sysConfig.VodiePath, vodiePath));
                         }
                         // Files go to VodiePath\CameraName\ with a 14-digit timestamp and no
                         // extension. Two recordings started in the same second get the same name.
-                        String recordFile = GlobalClass.sysConfig.VodiePath + "\\" + vodiePath + "\\" + DateTime.Now.ToString("yyyyMMddHHmmss");
+                        String recordFile = Path.Combine(GlobalClass.sysConfig.VodiePath, vodiePath, DateTime.Now.ToString("yyyyMMddHHmmss"));
                         videoPlayer.StartRecord(recordFile);
                     }
                 }
@@ -1075,11 +1075,11 @@ namespace EvriTo.WinControl
                         {
 
                             String vodiePath = videoPlayer.cameraItem.CameraName;
-                            if (!Directory.Exists(GlobalClass.sysConfig.VodiePath + "\\" + vodiePath))
+                            if (!Directory.Exists(Path.Combine(GlobalClass.sysConfig.VodiePath, vodiePath)))
                             {
-                                Directory.CreateDirectory(GlobalClass.sysConfig.VodiePath + "\\" + vodiePath);
+                                Directory.CreateDirectory(Path.Combine(GlobalClass.sysConfig.VodiePath, vodiePath));
                             }
-                            String recordFile = GlobalClass.sysConfig.VodiePath + "\\" + vodiePath + "\\" + DateTime.Now.ToString("yyyyMMddHHmmss");
+                            String recordFile = Path.Combine(GlobalClass.sysConfig.VodiePath, vodiePath, DateTime.Now.ToString("yyyyMMddHHmmss"));
                             videoPlayer.StartRecord(recordFile);
                             _menuItem.Text = "停止本地录像";
                         }
@@ -1097,13 +1097,13 @@ namespace EvriTo.WinControl
                 {
 
                     String photoPath = videoPlayer.cameraItem.CameraName;
-                    if (!Directory.Exists(GlobalClass.sysConfig.PhotographPath + "\\" + photoPath))
+                    if (!Directory.Exists(Path.Combine(GlobalClass.sysConfig.PhotographPath, photoPath)))
                     {
-                        Directory.CreateDirectory(GlobalClass.sysConfig.PhotographPath + "\\" + photoPath);
+                        Directory.CreateDirectory(Path.Combine(GlobalClass.sysConfig.PhotographPath, photoPath));
                     }
                     // Photos use the same folder scheme under PhotographPath with a .jpg
                     // extension.
-                    String photoFile = GlobalClass.sysConfig.PhotographPath + "\\" + photoPath + "\\" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
+                    String photoFile = Path.Combine(GlobalClass.sysConfig.PhotographPath, photoPath, DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg");
 
                     videoPlayer.CapturePhoto(photoFile);
               
@@ -1221,11 +1221,11 @@ namespace EvriTo.WinControl
                     {
 
                         String photoPath = videoPlayer.cameraItem.CameraName;
-                        if (!Directory.Exists(GlobalClass.sysConfig.PhotographPath + "\\" + photoPath))
+                        if (!Directory.Exists(Path.Combine(GlobalClass.sysConfig.PhotographPath, photoPath)))
                         {
-                            Directory.CreateDirectory(GlobalClass.sysConfig.PhotographPath + "\\" + photoPath);
+                            Directory.CreateDirectory(Path.Combine(GlobalClass.sysConfig.PhotographPath, photoPath));
                         }
-                        String photoFile = GlobalClass.sysConfig.PhotographPath + "\\" + photoPath + "\\" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
+                        String photoFile = Path.Combine(GlobalClass.sysConfig.PhotographPath, photoPath, DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg");
 
                         videoPlayer.CapturePhoto(photoFile);
 

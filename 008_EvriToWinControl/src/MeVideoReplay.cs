@@ -1150,7 +1150,7 @@ namespace EvriTo.WinControl
                                     m_SynFileInfo.FileSize = itemrec.Size;
                                     // Downloads go to a subfolder named after the camera, created
                                     // on demand.
-                                    m_SynFileInfo.SavePath = GlobalClass.sysConfig.DownLoadPath + "\\" + this.deviceItem.CameraNickName;
+                                    m_SynFileInfo.SavePath = Path.Combine(GlobalClass.sysConfig.DownLoadPath, this.deviceItem.CameraNickName);
                                     if (!System.IO.Directory.Exists(m_SynFileInfo.SavePath))
                                     {
                                         System.IO.Directory.CreateDirectory(m_SynFileInfo.SavePath);
@@ -1188,7 +1188,7 @@ namespace EvriTo.WinControl
                 {
                     // For local results the download button only opens the camera's recordings
                     // folder.
-                    System.Diagnostics.Process.Start("explorer.exe", GlobalClass.sysConfig.VodiePath + "//" + this.deviceItem.CameraNickName);
+                    System.Diagnostics.Process.Start("explorer.exe", Path.Combine(GlobalClass.sysConfig.VodiePath, this.deviceItem.CameraNickName));
                 }
 
             }
@@ -1203,7 +1203,7 @@ namespace EvriTo.WinControl
             WebClient myWebClient = new WebClient();
             myWebClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(client_DownloadProgressChanged);
             myWebClient.DownloadFileCompleted += new AsyncCompletedEventHandler(client_DownloadFileCompleted);
-            myWebClient.DownloadFileAsync(m_SynFileInfo.DownPath, m_SynFileInfo.SavePath + "//" + m_SynFileInfo.DocName + ".mp4", m_SynFileInfo);
+            myWebClient.DownloadFileAsync(m_SynFileInfo.DownPath, Path.Combine(m_SynFileInfo.SavePath, m_SynFileInfo.DocName + ".mp4"), m_SynFileInfo);
         }
 
         //下载完成
@@ -1236,7 +1236,7 @@ namespace EvriTo.WinControl
             {
                 this.batchDown.Enabled = true;
                 System.Windows.Forms.MessageBox.Show("下载完成");
-                System.Diagnostics.Process.Start("explorer.exe", GlobalClass.sysConfig.DownLoadPath + "\\" + this.deviceItem.CameraNickName);
+                System.Diagnostics.Process.Start("explorer.exe", Path.Combine(GlobalClass.sysConfig.DownLoadPath, this.deviceItem.CameraNickName));
                 this.isDownVideo = false;
             }
         }
@@ -1580,7 +1580,7 @@ namespace EvriTo.WinControl
         /// </summary>
         private void SearchLocationVideo()
         {
-            DirectoryInfo dirInfo = new DirectoryInfo(GlobalClass.sysConfig.VodiePath + "//" + this.deviceItem.CameraNickName);
+            DirectoryInfo dirInfo = new DirectoryInfo(Path.Combine(GlobalClass.sysConfig.VodiePath, this.deviceItem.CameraNickName));
 
             if (dirInfo.Exists)
             {

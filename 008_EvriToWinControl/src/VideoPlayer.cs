@@ -187,7 +187,7 @@ namespace EvriTo.WinControl
        {
            // The name ends in a 14-digit second-resolution timestamp, so two captures within the
            // same second share a file name.
-           CapturePhoto(PhotoPath + (cameraItem.CameraName + "//" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg"));
+           CapturePhoto(PhotoPath + Path.Combine(cameraItem.CameraName, DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg"));
        }
 
        private void picListen_Click(object sender, EventArgs e)
@@ -1952,7 +1952,7 @@ namespace EvriTo.WinControl
            }
 
            // The download is always saved with a .wav extension, whatever the recording holds.
-           string fileNameSave = savePath + "\\" + fileName + ".wav";
+           string fileNameSave = Path.Combine(savePath, fileName + ".wav");
            if (RayNetSdk.COM_AVD_DEV_Start_Download(_handle, fileName, 0, ref _downloadHandle) == 1)
            {
                if (!bwDownload.IsBusy)

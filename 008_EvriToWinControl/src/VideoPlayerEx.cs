@@ -1627,7 +1627,7 @@ namespace EvriTo.WinControl
             {
                 if (!this.bwDownload.IsBusy)
                 {
-                    _filePath = savePath + "\\" + FilePath;
+                    _filePath = Path.Combine(savePath, FilePath);
                     _isFinish = false;
                     //判断写入那个文件
                     if (System.IO.File.Exists(_filePath))

@@ -93,6 +93,6 @@ int H264_PLAY_StartDataRecord(int port, const char *file_name, int type)
 {
     port_t *p = get(port);
     if (!p || p->record || !file_name) return 0;
-    p->record = open_path(file_name, "wb");
+    p->record = fopen(file_name, "wb");
     return p->record != NULL;
 }

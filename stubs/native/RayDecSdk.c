@@ -87,6 +87,6 @@ unsigned DV264_DEC_StartRecord(unsigned handle, const char *file_name, int type)
 {
     decoder_t *d = get(handle);
     if (!d) return 2;
-    if (d->record || !file_name || !(d->record = open_path(file_name, "wb"))) return 1;
+    if (d->record || !file_name || !(d->record = fopen(file_name, "wb"))) return 1;
     return 0;
 }

@@ -3,19 +3,11 @@
    the C library: the file handle is a file descriptor, HFILE_ERROR (-1) when it cannot be opened. */
 #include <fcntl.h>
 #include <stdint.h>
-#include <string.h>
 #include <unistd.h>
 
 intptr_t _lopen(const char *path, int mode)
 {
-    char name[4096];
-    size_t i;
-    strncpy(name, path, sizeof(name) - 1);
-    name[sizeof(name) - 1] = 0;
-    for (i = 0; name[i]; i++)
-        if (name[i] == '\\')
-            name[i] = '/';
-    return open(name, (mode & 3) == 2 ? O_RDWR : (mode & 3) == 1 ? O_WRONLY : O_RDONLY);
+    return open(path, (mode & 3) == 2 ? O_RDWR : (mode & 3) == 1 ? O_WRONLY : O_RDONLY);
 }
 
 int CloseHandle(intptr_t handle)

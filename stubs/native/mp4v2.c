@@ -58,7 +58,7 @@ static void matrix(buf_t *b)
 
 void *MP4Create(const char *file_name, uint32_t flags)
 {
-    FILE *f = open_path(file_name, "wb");
+    FILE *f = fopen(file_name, "wb");
     if (!f) return NULL;
     mp4_t *m = calloc(1, sizeof *m);
     m->f = f;

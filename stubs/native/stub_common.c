@@ -112,23 +112,12 @@ void fill_picture(unsigned char *y, unsigned char *u, unsigned char *v, int widt
     memset(v, 128, (size_t)(width / 2) * (height / 2));
 }
 
-FILE *open_path(const char *path, const char *mode)
-{
-    if (!path) return NULL;
-    char *p = strdup(path);
-    for (char *q = p; *q; q++)
-        if (*q == '\\') *q = '/';
-    FILE *f = fopen(p, mode);
-    free(p);
-    return f;
-}
-
 static void put32(unsigned char *p, unsigned v) { p[0] = v; p[1] = v >> 8; p[2] = v >> 16; p[3] = v >> 24; }
 
 int write_blank_image(const char *path, int width, int height)
 {
     if (!path || width <= 0 || height <= 0) return 0;
-    FILE *f = open_path(path, "wb");
+    FILE *f = fopen(path, "wb");
     if (!f) return 0;
     int row = (width * 3 + 3) & ~3;
     unsigned char h[54] = { 'B', 'M' };

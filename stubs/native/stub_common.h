@@ -1,6 +1,6 @@
 /* Shared helpers of the native stand-ins in this folder (not a stand-in itself): reading the picture
    size from an H.264 sequence parameter set, the plain picture the decoder stand-ins show, the
-   blank image they save for a snapshot, and opening the files the callers name with Windows paths. */
+   blank image they save for a snapshot. */
 #ifndef STUB_COMMON_H
 #define STUB_COMMON_H
 
@@ -12,8 +12,6 @@ int h264_picture_size(const unsigned char *data, int len, int *width, int *heigh
 int h264_has_picture(const unsigned char *data, int len);
 /* Fills I420 planes (V and U of width/2 x height/2) with a grey ramp that moves with the frame number. */
 void fill_picture(unsigned char *y, unsigned char *u, unsigned char *v, int width, int height, int frame);
-/* fopen for the Windows paths the callers build: backslashes are taken as '/'. */
-FILE *open_path(const char *path, const char *mode);
 /* Writes a blank 24-bit BMP of the given size; 1 on success. */
 int write_blank_image(const char *path, int width, int height);
 

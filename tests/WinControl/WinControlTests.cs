@@ -72,6 +72,22 @@ namespace PrireRex.Tests.WinControl
             return form;
         }
 
+        /// <summary>Closes each message box as it opens and counts them.</summary>
+        private static Timer CloseMessageBoxes(Action onClose)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    box.Close();
+                    onClose();
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
         /// <summary>
         /// As a user does: a left double-click on the device's node of the page's device tree.
         /// </summary>
@@ -255,7 +271,7 @@ namespace PrireRex.Tests.WinControl
         }
 
         [Fact]
-        public void Replay_ListsAndPlaysLocalAndSdCardRecordings()
+        public void Replay_ListsAndPlaysLocalSdCardAndCloudRecordings()
         {
             SignIn();
             ItemDevice device = FirstDevice();
@@ -290,11 +306,38 @@ namespace PrireRex.Tests.WinControl
                 Pump(() => search.Enabled && list.Items.Count > 0 && player.isPlaying);
                 Assert.NotEmpty(list.Items);
                 Assert.True(player.cameraItem.IsRecordPlaybacking);
+
+                // Yesterday's cloud recording, downloaded to DownLoadPath/<camera>; "下载完成" is answered.
+                GlobalClass.sysConfig.DownLoadPath = Path.Combine(dir, "DownVideo");
+                Find<MonthCalendar>(replay, "vCalendar").SetDate(DateTime.Today.AddDays(-1));
+                Find<DateTimePicker>(replay, "vTimePicker2").Value = DateTime.Today.AddDays(1).AddSeconds(-1);
+                Find<RadioButton>(replay, "rbCloud").Checked = true;
+                search.PerformClick();
+                Pump(() => search.Enabled && list.Items.Count > 0 && player.isPlaying);
+                Assert.Single(list.Items);
+                long size = long.Parse(list.Items[0].SubItems[6].Text);
+                int boxes = 0;
+                using (CloseMessageBoxes(() => boxes++))
+                {
+                    list.Items[0].Checked = true;
+                    Find<Button>(replay, "batchDown").PerformClick();
+                    Pump(() => boxes > 0);
+                    string mp4 = Directory.GetFiles(Path.Combine(dir, "DownVideo", device.CameraNickName), "Cloud*.mp4").Single();
+                    Assert.Equal(new byte[size], File.ReadAllBytes(mp4));
+
+                    // A new search is not refused as still downloading.
+                    search.PerformClick();
+                    Assert.False(search.Enabled);
+                    Pump(() => search.Enabled && player.isPlaying);
+                    Assert.Equal(1, boxes);
+                }
+                // Stops the page's play timer, which would outlive the page here.
+                replay.InitSearch();
             }
         }
 
         [Fact]
-        public void Monitor_PlaysLiveVideoOfADoubleClickedDevice()
+        public void Monitor_PlaysLiveVideoOfADoubleClickedDevice_AndTakesASnapshot()
         {
             SignIn();
             ItemDevice device = FirstDevice();
@@ -307,6 +350,15 @@ namespace PrireRex.Tests.WinControl
                 Pump(() => player.cameraItem.IsPlaying);
                 Assert.Equal(device.CameraNickName, player.cameraItem.CameraName);
                 Assert.True(player.cameraItem.IsPlaying);
+
+                // The toolbar's snapshot: Capture/<camera>/<time>.jpg, shown in a pop-up.
+                GlobalClass.sysConfig.PhotographPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(Find<PictureBox>(monitor, "btnCamera"), new object[] { EventArgs.Empty });
+                string jpg = Directory.GetFiles(Path.Combine(GlobalClass.sysConfig.PhotographPath, device.CameraNickName), "*.jpg").Single();
+                AlertForm popUp = Application.OpenForms.OfType<AlertForm>().Single();
+                Assert.Equal(device.CameraNickName + ":截图提示", popUp.Text);
+                popUp.Close();
                 player.CloseVideo(false);
             }
         }
