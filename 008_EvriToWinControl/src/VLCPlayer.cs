@@ -14,7 +14,7 @@ namespace EvriTo.WinControl
     public class VLCPlayer : UserControl
     {
         #region libVLC
-        private const string LibVlc = "libvlc.so.5";
+        private const string LibVlc = "libvlc";
         [DllImport(LibVlc)] private static extern IntPtr libvlc_new(int argc, string[] argv);
         [DllImport(LibVlc)] private static extern void libvlc_release(IntPtr instance);
         [DllImport(LibVlc)] private static extern IntPtr libvlc_media_new_path(IntPtr instance, byte[] path);

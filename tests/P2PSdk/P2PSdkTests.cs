@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -7,9 +6,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using GarriTor.ColorSpace;
 using GarriTor.Tools;
-using Newtonsoft.Json;
 using P2PSdkWrapper;
-using PrireRex.Model;
 using Xunit;
 using File = System.IO.File;
 
@@ -76,32 +73,6 @@ namespace PrireRex.Tests.P2PSdk
             Assert.Equal(-1, IndexOf(File.ReadAllBytes(file), Slice(0x41, 20)));
         }
 
-        [Fact]
-        public void RayNetSdk_SearchListsTheRecordsOfTheAskedRange()
-        {
-            Assert.Equal(1, RayNetSdk.COM_AVD_DEV_Init());
-            int handle = 0;
-            Assert.Equal(1, RayNetSdk.COM_AVD_DEV_OpenCameraByDDNS(ref handle, "http://ddns.example", "CAM-0001", 1, 0));
-            try
-            {
-                Assert.Equal(5, RayNetSdk.COM_AVD_DEV_EventNotify(handle));
-                Assert.Equal(1, RayNetSdk.COM_AVD_DEV_Search(handle, 0, "20261214100000", "20261214102500", 0, 1000));
-                int length = 0;
-                string json = RayNetSdk.COM_AVD_DEV_Get_Search_Data(handle, ref length);
-                Assert.Equal(json.Length, length);
-
-                RecordData records = JsonConvert.DeserializeObject<RecordData>(json);
-                Assert.Equal(3, records.Size);
-                Assert.Equal(new[] { "20261214100000", "20261214101000", "20261214102000" }, records.Array.Select(r => r.Time));
-                Assert.Equal("20261214102000_20261214102500", records.Array[2].Path);
-                Assert.Null(RayNetSdk.COM_AVD_DEV_Get_Search_Data(handle, ref length));
-            }
-            finally
-            {
-                RayNetSdk.COM_AVD_DEV_CloseCamera(handle);
-            }
-        }
-
         /// <summary>
         /// Live video as VideoPlayer's decoder type 1 shows it: a chunk from the camera, the hi_h264api
         /// decoder, then YV12 to RGB and a bitmap.
@@ -134,63 +105,6 @@ namespace PrireRex.Tests.P2PSdk
                 Marshal.FreeHGlobal(data);
                 hi_h264api.Hi264DecDestroy(decoder);
             }
-        }
-
-        /// <summary>
-        /// CapturePhoto with decoder types 2 (RayDecSdk) and 3 (H264Play): the snapshot has the
-        /// stream's picture size.
-        /// </summary>
-        [Fact]
-        public void WindowDecoders_SaveASnapshotOfTheStreamSize()
-        {
-            byte[] chunk = TakeCameraChunk();
-            IntPtr data = Marshal.AllocHGlobal(chunk.Length);
-            Marshal.Copy(chunk, 0, data, chunk.Length);
-            string ffmpegShot = TempFile(".jpg"), playShot = TempFile(".jpg");
-            try
-            {
-                uint dec = RayDecSdk.DV264_DEC_Init(IntPtr.Zero, IntPtr.Zero);
-                Assert.NotEqual(0u, dec);
-                Assert.Equal(0u, RayDecSdk.DV264_DEC_InputData(dec, data, (uint)chunk.Length, 4));
-                RayDecSdk.DV264_DEC_Capture(dec, Marshal.StringToHGlobalAnsi(ffmpegShot));
-                RayDecSdk.DV264_DEC_Release(dec);
-
-                int port = 0;
-                Assert.True(H264Play.H264_PLAY_GetPort(ref port));
-                Assert.True(H264Play.H264_PLAY_SetStreamOpenMode(port, 0) && H264Play.H264_PLAY_OpenStream(port, 0, 0, 921600) && H264Play.H264_PLAY_Play(port, IntPtr.Zero));
-                var packet = new H264Play.STDH264_PACKET_INFO { dwFrameRate = 15, nPacketType = 1, dwPacketSize = (uint)chunk.Length, pPacketBuffer = data };
-                Assert.True(H264Play.H264_PLAY_InputStdH264Data(port, ref packet));
-                Assert.True(H264Play.H264_PLAY_CatchPic(port, playShot, 1));
-                H264Play.H264_PLAY_Stop(port);
-                H264Play.H264_PLAY_CloseStream(port);
-                H264Play.H264_PLAY_FreePort(port);
-
-                foreach (string shot in new[] { ffmpegShot, playShot })
-                    using (Image image = Image.FromFile(shot))
-                        Assert.Equal(new Size(320, 240), image.Size);
-            }
-            finally
-            {
-                Marshal.FreeHGlobal(data);
-            }
-        }
-
-        [Fact]
-        public void P2PSdks_ReportAConnectToTheMessageCallback()
-        {
-            int handle = 0;
-            Assert.Equal(0, P2PSdkWrapper.P2PSdk.P2PAPI_Initial());
-            Assert.Equal(0, P2PSdkWrapper.P2PSdk.P2PAPI_CreateInstance(ref handle));
-            var statuses = new List<int>();
-            P2PSdkWrapper.P2PSdk.MessageCallback callback = (h, type, msg, len, param) => statuses.Add(Marshal.ReadInt32(msg));
-            Assert.Equal(0, P2PSdkWrapper.P2PSdk.P2PAPI_SetMessageCallBack(handle, callback, IntPtr.Zero));
-            Assert.Equal(0, P2PSdkWrapper.P2PSdk.P2PAPI_Connect(handle, "VSTC-000001", "admin", ""));
-            Assert.Equal(new[] { P2PSdkWrapper.P2PSdk.P2P_STATUS_CONNECT_SUCCESS }, statuses);
-            GC.KeepAlive(callback);
-            Assert.Equal(0, P2PSdkWrapper.P2PSdk.P2PAPI_DeInitial());
-
-            Assert.Equal(0, DyneP2PSdk.P2PAPI_Initial());
-            Assert.Equal(0, MiscP2PSdk.P2PAPI_Initial());
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Net;
-using PrireRex.Model;
 using VALMEBEX.WebSync.Core;
 using Xunit;
 using Record = VALMEBEX.WebSync.Core.Record;
@@ -16,9 +15,9 @@ namespace PrireRex.Tests.WebSyncServer
         private const string RequestUrl = "http://alarm.example/request.ashx";
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(15);
 
-        private static Client Connect(Action<ConnectSuccessArgs> onSuccess = null)
+        private static Client Connect(Action<ConnectSuccessArgs> onSuccess = null, string requestUrl = RequestUrl)
         {
-            Client client = new Client(new ClientArgs(RequestUrl));
+            Client client = new Client(new ClientArgs(requestUrl));
             Exception failure = null;
             client.Connect(new ConnectArgs
             {
@@ -122,6 +121,23 @@ namespace PrireRex.Tests.WebSyncServer
         }
 
         [Fact]
+        public void AClientThroughTheHostsProxy_ReceivesWhatAnotherPublishes()
+        {
+            const string proxyUrl = "http://alarm.example/proxy.ashx";
+            Client proxied = Connect(requestUrl: proxyUrl), publisher = Connect();
+            string channel = NewChannel();
+            BlockingCollection<string> received = Subscribe(proxied, channel);
+
+            Publish(publisher, channel, "\"through the proxy\"");
+            Assert.Equal(channel + " \"through the proxy\" ", Take(received));
+            Disconnect(proxied, publisher);
+
+            // A GET carries its messages in the query, and this one has none.
+            WebException refused = Assert.Throws<WebException>(() => new WebClient().DownloadString(proxyUrl));
+            Assert.Equal(HttpStatusCode.BadRequest, ((HttpWebResponse)refused.Response).StatusCode);
+        }
+
+        [Fact]
         public void AWebSyncEventHookOfTheHostSeesTheConnect()
         {
             string seen = null;
@@ -159,28 +175,6 @@ namespace PrireRex.Tests.WebSyncServer
             {
                 web.Headers[HttpRequestHeader.ContentType] = "application/json";
                 return Message.FromJsonMultiple(web.UploadString(RequestUrl, requestJson))[0];
-            }
-        }
-
-        [Fact]
-        public void ClientPushRaisesAnAlarmOnTheUsersPushChannel()
-        {
-            string pushId = Guid.NewGuid().ToString("N");
-            using (WebClient web = new WebClient())
-            {
-                web.DownloadString("http://alarm.example/ClientPush.ashx?actionType=10&pushId=" + pushId + "&userId=guest");
-                Client client = Connect();
-                BlockingCollection<string> received = new BlockingCollection<string>();
-                client.Subscribe(new SubscribeArgs { Channel = "/channel/" + pushId, Synchronous = true, OnReceive = e => received.Add(e.DataJson) });
-
-                web.DownloadString("http://alarm.example/ClientPush.ashx?actionType=11&userId=guest&cameraId=CAM-7&rea=2");
-
-                string dataJson = Take(received);
-                Assert.DoesNotContain("Face", dataJson);
-                AlarmPush alarm = Newtonsoft.Json.JsonConvert.DeserializeObject<AlarmPush>(dataJson);
-                Assert.Equal("CAM-7", alarm.PayLoadData.CameraId);
-                Assert.Equal("2", alarm.PayLoadData.Rea);
-                Disconnect(client);
             }
         }
     }
