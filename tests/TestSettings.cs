@@ -14,11 +14,13 @@ namespace PrireRex.Tests
         /// Under Mono, the first use of System.Web's HttpUtility in a domain that is not the default
         /// one (the test host's) swaps in System.Web's configuration system, which no longer sees
         /// this assembly's config file (the WCF endpoints). Let that happen once at load, then put
-        /// the original configuration system back.
+        /// the original configuration system back. The connection limit is read before the swap:
+        /// System.Web reads it otherwise, without this file's connectionManagement (2, not 16).
         /// </summary>
         [ModuleInitializer]
         internal static void KeepTheTestConfiguration()
         {
+            int connectionLimit = System.Net.ServicePointManager.DefaultConnectionLimit;
             FieldInfo configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
             object original = configSystem.GetValue(null);
             System.Web.HttpUtility.UrlEncode("@");

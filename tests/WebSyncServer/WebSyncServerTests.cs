@@ -134,7 +134,8 @@ namespace PrireRex.Tests.WebSyncServer
 
             // A GET carries its messages in the query, and this one has none.
             WebException refused = Assert.Throws<WebException>(() => new WebClient().DownloadString(proxyUrl));
-            Assert.Equal(HttpStatusCode.BadRequest, ((HttpWebResponse)refused.Response).StatusCode);
+            using (var response = (HttpWebResponse)refused.Response)
+                Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
         }
 
         [Fact]
