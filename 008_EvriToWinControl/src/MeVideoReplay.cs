@@ -1305,8 +1305,11 @@ namespace EvriTo.WinControl
             }
             if (this.RecordFileList != null && this.RecordFileList.Count > 0)
             {
-                // DoWork runs on the worker thread, so list view changes go through UIThread.
-                this.UIThread(delegate
+                // DoWork runs on the worker thread, so list view changes go through UIThreadInvoke.
+                // Each waits until it has been applied: Mono's message queue can run posted
+                // delegates out of order once more are pending than it holds, and the rows must be
+                // in place, in order, before the completion starts playback.
+                this.UIThreadInvoke(delegate
                 {
                     this.serchresListView.Items.Clear();
                 });
@@ -1326,7 +1329,7 @@ namespace EvriTo.WinControl
                     item.SubItems.Add(itemrec.Progress + "%");
                     if (k % 2 == 0)
                         item.BackColor = ColorTranslator.FromHtml("#BABABA");
-                    this.UIThread(delegate
+                    this.UIThreadInvoke(delegate
                     {
                         this.serchresListView.Items.Add(item);
                     });
