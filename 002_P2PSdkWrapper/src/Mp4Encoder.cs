@@ -240,13 +240,15 @@ namespace P2PSdkWrapper
                     IntPtr intPtrFrame = Marshal.AllocHGlobal(frame.Length);
                     Marshal.Copy(frame, 0, intPtrFrame, frame.Length);
                     if (!MP4V2.MP4WriteSample(mp4File, _videoTrackId,
-                        intPtrFrame, (uint)frame.Length, (ulong)(timeInterval.TotalMilliseconds * (_timeScale / 1000)), 0, true))
+                        intPtrFrame, (uint)frame.Length, (ulong)(timeInterval.TotalMilliseconds * (_timeScale / 1000)), 0, nalu.Type == 5))
                     {
                         Marshal.FreeHGlobal(intPtrFrame);
                         return (0);
                     }
 
                     Marshal.FreeHGlobal(intPtrFrame);
+                    // Later units of the same buffer belong to the same frame and add no time.
+                    timeInterval = TimeSpan.Zero;
                 }
                 offset += nluSize;
                 nluSize = ReadOneNaluFromBuf(data, offset, nalu);
@@ -267,15 +269,18 @@ namespace P2PSdkWrapper
             int i = offSet;
             while (i < buffer.Length)
             {
-                if (buffer[i++] == 0x00 && buffer[i++] == 0x00 && buffer[i++] == 0x00 && buffer[i++] == 0x01)
+                if (i + 3 < buffer.Length && buffer[i] == 0x00 && buffer[i + 1] == 0x00 && buffer[i + 2] == 0x00 && buffer[i + 3] == 0x01)
                 {
+                    i += 4;
                     int pos = i;
                     while (pos < buffer.Length)
                     {
-                        if (buffer[pos++] == 0x00 && buffer[pos++] == 0x00 && buffer[pos++] == 0x00 && buffer[pos++] == 0x01)
+                        if (pos + 3 < buffer.Length && buffer[pos] == 0x00 && buffer[pos + 1] == 0x00 && buffer[pos + 2] == 0x00 && buffer[pos + 3] == 0x01)
                         {
+                            pos += 4;
                             break;
                         }
+                        pos++;
                     }
                     // When no further start code is found, the unit runs to the end of the buffer;
                     // otherwise the 4 start-code bytes that were read are left out of its size.
@@ -295,6 +300,7 @@ namespace P2PSdkWrapper
 
                     return nalu.Size + i - offSet;
                 }
+                i++;
             }
             return (0);
         }

@@ -50,12 +50,16 @@ namespace PrireRex.Tests.P2PSdk
             IntPtr mp4 = encoder.CreateMp4File(file, 320, 240, 90000, 25);
             Assert.NotEqual(IntPtr.Zero, mp4);
             Assert.Equal(buffer.Length, encoder.WriteH264Data(mp4, buffer));
+            // Zero bytes before a start code and after the last unit are padding of the stream.
+            byte[] padded = new byte[] { 0 }.Concat(AnnexB(Slice(0x41, 24))).Concat(new byte[] { 0, 0 }).ToArray();
+            Assert.Equal(padded.Length, encoder.WriteH264Data(mp4, padded));
             encoder.CloseMp4File(mp4);
 
             byte[] written = File.ReadAllBytes(file);
             // Each picture is one sample with a 4-byte length in place of its start code.
             Assert.True(IndexOf(written, new byte[] { 0, 0, 0, 41 }.Concat(idr).ToArray()) > 0);
             Assert.True(IndexOf(written, new byte[] { 0, 0, 0, 21 }.Concat(p).ToArray()) > 0);
+            Assert.True(IndexOf(written, new byte[] { 0, 0, 0, 27 }.Concat(Slice(0x41, 24)).ToArray()) > 0);
             // The parameter sets describe the track (avcC) instead of being samples.
             Assert.True(IndexOf(written, new byte[] { 0, 8 }.Concat(Sps).ToArray()) > IndexOf(written, System.Text.Encoding.ASCII.GetBytes("avcC")));
             Assert.Equal(-1, IndexOf(written, new byte[] { 0, 0, 0, 8 }.Concat(Sps).ToArray()));
