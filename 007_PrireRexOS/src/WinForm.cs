@@ -487,17 +487,20 @@ namespace PrireRexOS
                                     else
                                         FaceImgUrl = AlarmData.FaceImgUrl + "/" + AlarmData.FaceFileNames.Split(';')[0];
 
-                                    RealAlarmForm frm = new RealAlarmForm();
-                                    frm.deviceItem = dItem;
-                                    frm.DevSn = dItem.CameraIn;
-                                    frm.Text = dItem.CameraNickName + ":报警提示";
-                                    Icon liansuo_windows = new Icon("liansuo.ico");
-                                    frm.Icon = liansuo_windows;
-                                    frm.DtAlarm = AlarmData.DateTime;
-                                    frm.stralarmType = "人脸报警";                                     
-                                    frm.alarmForm = "人脸识别";
-                                    frm.FaceImgUrl = FaceImgUrl;
-                                    frm.Visible = true;
+                                    this.UIThread(new System.Action(() =>
+                                    {
+                                        RealAlarmForm frm = new RealAlarmForm();
+                                        frm.deviceItem = dItem;
+                                        frm.DevSn = dItem.CameraIn;
+                                        frm.Text = dItem.CameraNickName + ":报警提示";
+                                        Icon liansuo_windows = new Icon("liansuo.ico");
+                                        frm.Icon = liansuo_windows;
+                                        frm.DtAlarm = AlarmData.DateTime;
+                                        frm.stralarmType = "人脸报警";                                     
+                                        frm.alarmForm = "人脸识别";
+                                        frm.FaceImgUrl = FaceImgUrl;
+                                        frm.Visible = true;
+                                    }));
                                 }
                             }
                         }
