@@ -81,12 +81,12 @@ namespace EvriTo.WinControl
             for (int i = 0; i < dtDeviceGroup.Count; i++)
             {
                 GroupDevice drDevceGroup = dtDeviceGroup[i];
-                // Group 1 is left out unless bShowNoGroup is set. Reaching it ends the scan at
-                // this level, so groups listed after it are not added here.
+                // Group 1 is left out unless bShowNoGroup is set. Groups listed after it are
+                // still scanned at this level.
                 if (!bShowNoGroup)
                 {
                     if (drDevceGroup.GroupID == 1)
-                        return;
+                        continue;
                 }
                 if (drDevceGroup.ParentGroupID == pid)
                 {

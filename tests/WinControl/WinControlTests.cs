@@ -128,8 +128,13 @@ namespace PrireRex.Tests.WinControl
             }
             using (var group = new MeVideoGroup())
             {
+                // The ungrouped group 1 is left out of this tree, also when it is listed first.
+                GroupDevice noGroup = GlobalClass.dtDeviceGroup.Single(g => g.GroupID == 1);
+                GlobalClass.dtDeviceGroup.Remove(noGroup);
+                GlobalClass.dtDeviceGroup.Insert(0, noGroup);
                 group.InitGroup();
-                Assert.NotEmpty(Find<TreeView>(group, "treeDevice").Nodes);
+                TreeView tree = Find<TreeView>(group, "treeDevice");
+                Assert.Equal(new[] { "2" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Where(n => n.Tag == null).Select(n => n.Name));
             }
             using (var map = new MeVideoGISMap())
             {
