@@ -128,6 +128,7 @@ namespace EvriTo.WinControl
                 {
                     SqliteHelper.GetDBDataTable("User", strSql);
                     InitTreeArea();
+                    bAdd = true;
                     tbAreaName.Text = "";
                     tbFZR.Text = "";
                     tbFZRTel.Text = "";
@@ -142,6 +143,12 @@ namespace EvriTo.WinControl
             {
                 TreeNode node = tvArea.SelectedNode;
 
+
+                if (node.Nodes.Count > 0)
+                {
+                    MessageBox.Show("请先删除该区域的下级区域才能删除该区域", "区域管理");
+                    return;
+                }
 
                 DataTable dt = SqliteHelper.GetDBDataTable("User", "select * from UserInfo" + GlobalClass.LUserInfo.UserCelId + "  as A where A.AreaID=" + node.Name);
               
