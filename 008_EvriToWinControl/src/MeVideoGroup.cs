@@ -276,7 +276,7 @@ namespace EvriTo.WinControl
                             }
                         }
                         // This is called even when no device UIDs were collected.
-                        ResultItem sResult = gService.BetchDeviceGroup(GlobalClass.LUserInfo.UserCelId, sbuilder.ToString(), gId);
+                        ResultItem sResult = gService.BetchDeviceGroup(GlobalClass.LUserInfo.UserCelId, sbuilder.ToString(), -1);
                         if (sResult != null && sResult.Result == "Success")
                         {
                             foreach (TreeNode subTNode in tNode.Nodes)
