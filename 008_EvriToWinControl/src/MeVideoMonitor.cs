@@ -1779,12 +1779,18 @@ namespace EvriTo.WinControl
 
         void btnAllNoAlarm_Click(object sender, EventArgs e)
         {
-            AllDeployWorker.RunWorkerAsync(false);
+            if (!AllDeployWorker.IsBusy)
+            {
+                AllDeployWorker.RunWorkerAsync(false);
+            }
         }
 
         void btnAllAlarm_Click(object sender, EventArgs e)
         {
-            AllDeployWorker.RunWorkerAsync(true);
+            if (!AllDeployWorker.IsBusy)
+            {
+                AllDeployWorker.RunWorkerAsync(true);
+            }
         }
 
         void AllDeployWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
