@@ -40,6 +40,7 @@ namespace EvriTo.WinControl
         //查询录像类型  0：查询SD卡录像 1：云录像 2:本地录像
         private int searchType = 0;
         private bool isDownVideo = false;
+        private bool isDownFailed = false;
         private System.ComponentModel.IContainer components = null;
 
         private System.Windows.Forms.ImageList imgList;
@@ -774,11 +775,10 @@ namespace EvriTo.WinControl
             if (open.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 //播放
-                if (tmPlay == null || !tmPlay.Enabled)
+                if (tmPlay != null && tmPlay.Enabled)
                 {
-                    this.tmPlay.Interval = 100;
-                    tmPlay.Enabled = true;
-                    tmPlay.Start();
+                    tmPlay.Enabled = false;
+                    tmPlay.Stop();
                 }
                 if (this.vlcPlayer1.isPlaying)
                 {
@@ -1121,6 +1121,7 @@ namespace EvriTo.WinControl
                     // replaces RecordFileList and DownFileList, which the completion handlers
                     // index by DocID.
                     this.isDownVideo = true;
+                    this.isDownFailed = false;
 
                     this.batchDown.Enabled = false;
                     foreach (ListViewItem item in this.serchresListView.CheckedItems)
@@ -1212,9 +1213,13 @@ namespace EvriTo.WinControl
             // WebClient raises this event on the UI thread when the download was started from it,
             // so the list view is touched directly here.
             SynFileInfo item = (SynFileInfo)e.UserState;
+            bool isDone = e.Error == null && !e.Cancelled;
+            if (!isDone)
+                this.isDownFailed = true;
             if (this.RecordFileList != null && this.RecordFileList.Count > item.DocID)
             {
-                this.RecordFileList[item.DocID].Progress = 100;
+                if (isDone)
+                    this.RecordFileList[item.DocID].Progress = 100;
                 if (this.DownFileList != null)
                 {
                     this.DownFileList.Remove(item);
@@ -1226,7 +1231,7 @@ namespace EvriTo.WinControl
             {
                 if (lvitem.SubItems[0].Text == (item.DocID + 1).ToString())
                 {
-                    lvitem.SubItems[8].Text = "100%";
+                    lvitem.SubItems[8].Text = isDone ? "100%" : "0%";
                     lvitem.SubItems[7].Text = "0 KB/S";
                     break;
                 }
@@ -1235,7 +1240,7 @@ namespace EvriTo.WinControl
             if (this.DownFileList.Count == 0)
             {
                 this.batchDown.Enabled = true;
-                System.Windows.Forms.MessageBox.Show("下载完成");
+                System.Windows.Forms.MessageBox.Show(this.isDownFailed ? "部分录像下载失败" : "下载完成");
                 System.Diagnostics.Process.Start("explorer.exe", Path.Combine(GlobalClass.sysConfig.DownLoadPath, this.deviceItem.CameraNickName));
                 this.isDownVideo = false;
             }
@@ -1445,7 +1450,7 @@ namespace EvriTo.WinControl
                     {
                         this.tmPlay.Interval = (int)(this.vlcPlayer1.duration * 1000);
                     }
-                    else
+                    else if ((int)(itemrec.EndTime - itemrec.StartTime).TotalSeconds > 0)
                     {
                         this.tmPlay.Interval = (int)(itemrec.EndTime - itemrec.StartTime).TotalSeconds * 1000;
                     }
@@ -1569,7 +1574,9 @@ namespace EvriTo.WinControl
                     datestr = Regex.Replace(fileName, pattern, "${1}-${2}-${3} ${7}:${8}:${9}", RegexOptions.IgnoreCase | RegexOptions.Multiline);
                 if (!string.IsNullOrEmpty(datestr))
                 {
-                    DateTime.TryParse(datestr, out result);
+                    DateTime parsed;
+                    if (DateTime.TryParse(datestr, out parsed))
+                        result = parsed;
                 }
             }
             catch
