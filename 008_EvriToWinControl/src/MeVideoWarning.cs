@@ -352,6 +352,14 @@ namespace EvriTo.WinControl
                         }
                     });
                 }
+                else
+                {
+                    this.UIThread(delegate
+                    {
+                        this.panPageBtn.Enabled = false;
+                        this.lbPageInfo.Text = "暂未搜索到报警记录";
+                    });
+                }
             }
             else if (this.rball.Checked)
             {
