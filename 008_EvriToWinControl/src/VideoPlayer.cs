@@ -884,6 +884,7 @@ namespace EvriTo.WinControl
 
                                IntPtr aptr = handle.AddrOfPinnedObject();
                                DecoderVideoStream(tempLength, aptr);
+                               handle.Free();
 
                                tempLength = 0;
                            }
@@ -913,7 +914,7 @@ namespace EvriTo.WinControl
                        lengthCount = 0;
                    }
 
-                   if (tempLength == 0)
+                   if (ptrData != IntPtr.Zero)
                    {
                        Marshal.FreeHGlobal(ptrData);
                        ptrData = IntPtr.Zero;
@@ -1008,9 +1009,9 @@ namespace EvriTo.WinControl
                int iLen = RayNetSdk.COM_AVD_DEV_GetAudioData(_handle, recLength, ptrData);
                if (iLen > 0)
                {
-                   byte[] buffer = new byte[recLength];
+                   byte[] buffer = new byte[iLen];
 
-                   Marshal.Copy(ptrData, buffer, 0, recLength);
+                   Marshal.Copy(ptrData, buffer, 0, iLen);
 
                    _audioOut.Write(buffer, 0, buffer.Length);
 
@@ -1909,6 +1910,7 @@ namespace EvriTo.WinControl
                if (RayNetSdk.COM_AVD_DEV_Stop_Play_Record(_handle) == 1)
                {
                    cameraItem.IsRecordPlaybacking = false;
+                   cameraItem.IsPlaying = false;
                }
            }
            else
