@@ -342,6 +342,7 @@ namespace EvriTo.WinControl
         {
             try
             {
+                int _lastResult = result;
                 result = -2;
                 StopListen();
                 StopTalk();
@@ -356,7 +357,7 @@ namespace EvriTo.WinControl
                 }
 
                
-                if (result != -2 && result != -1 && result != 3 && _handle > -1)
+                if (_lastResult != -2 && _lastResult != -1 && _lastResult != 3 && _handle > -1)
                 {
                     try
                     {
@@ -375,7 +376,10 @@ namespace EvriTo.WinControl
                 isNullResult = false;
                 _isConnected = false;
                 //解码
-                DeleteVideoDecoder(_decoderType);
+                lock (DecoderLock)
+                {
+                    DeleteVideoDecoder(_decoderType);
+                }
 
                 //释放内存
                
@@ -385,7 +389,6 @@ namespace EvriTo.WinControl
             {
                 PrireRex.Model.GlobalClass.log.Error("关闭设备002" + info.CamName + ex.ToString());   
             }
-            ClearDispose();
         }
         /// <summary>
         /// 关闭视频
@@ -396,6 +399,7 @@ namespace EvriTo.WinControl
             {
                 timer_ReconnSeccond.Stop();
                 timer_ReconnSeccond.Dispose();
+                int _lastResult = result;
                 result = -2;
                 StopListen();
                 StopTalk();
@@ -410,7 +414,7 @@ namespace EvriTo.WinControl
                 }
 
                
-                if (result != -2 && result != -1 && result != 3 && _handle > -1)
+                if (_lastResult != -2 && _lastResult != -1 && _lastResult != 3 && _handle > -1)
                 {
                     try
                     {
@@ -429,7 +433,10 @@ namespace EvriTo.WinControl
                 isNullResult = false;
                 _isConnected = false;
                 //解码
-                DeleteVideoDecoder(_decoderType);
+                lock (DecoderLock)
+                {
+                    DeleteVideoDecoder(_decoderType);
+                }
 
                 //释放内存
                
@@ -849,10 +856,10 @@ namespace EvriTo.WinControl
                                 {
                                     Bitmap viedoPlay = new Bitmap(new MemoryStream(m_VideoByte, 0, m_VideoByte.Length));
 
-                                    lock (viedoPlay)
+                                    m_Picture.BeginInvoke((MethodInvoker)delegate
                                     {
                                         m_Picture.Image = viedoPlay;
-                                    }
+                                    });
                                 }
                                 catch
                                 {
@@ -982,8 +989,8 @@ namespace EvriTo.WinControl
                 int _len = P2PSdkWrapper.RayNetSdk.COM_AVD_DEV_GetAudioData(_handle, _bufferCount, _iPtrs);
                 if (_len > 0 && _audioOut != null)
                 {
-                    byte[] m_AudioBytes = new byte[_bufferCount];
-                    Marshal.Copy(_iPtrs, m_AudioBytes, 0, _bufferCount);
+                    byte[] m_AudioBytes = new byte[_len];
+                    Marshal.Copy(_iPtrs, m_AudioBytes, 0, _len);
                     _audioOut.Write(m_AudioBytes, 0, m_AudioBytes.Length);
                 }
                 System.Threading.Thread.Sleep(20);
@@ -1135,11 +1142,11 @@ namespace EvriTo.WinControl
                                 ArraySegment<byte> outputAS = ColorSpaceConversion.YV12ToRGB(new ArraySegment<byte>(data_yuv), (int)_decodeFrame.uWidth, (int)_decodeFrame.uHeight);
 
                                 Bitmap m_Bitmap = GarriTor.Tools.Visuals.ByteArrayToBitmap_RGB24((int)_decodeFrame.uWidth, (int)_decodeFrame.uHeight, outputAS.Array);
-                                lock (m_Bitmap)
+                                m_Picture.BeginInvoke((MethodInvoker)delegate
                                 {
                                     m_Picture.Image = m_Bitmap;
                                     m_Picture.SizeMode = PictureBoxSizeMode.StretchImage;
-                                }
+                                });
                             }
                         }
 
@@ -1249,11 +1256,11 @@ namespace EvriTo.WinControl
                     {
                         Bitmap viedoPlay = GarriTor.Tools.Visuals.ByteArrayToBitmap_RGB24(_frameWidth, _frameHeight, buffergd);
 
-                        lock (viedoPlay)
+                        m_Picture.BeginInvoke((MethodInvoker)delegate
                         {
                             m_Picture.Image = viedoPlay;
                             m_Picture.SizeMode = PictureBoxSizeMode.StretchImage;
-                        }
+                        });
                     }
                 }
                
