@@ -309,10 +309,10 @@ namespace VALMEBEX.WebSync.Core {
                 return;
             }
             if (responseArgs.Exception != null) {
-                // Responses is only set for stream data deliveries, so a non-null value here means
-                // the server replied with messages; the last reconnect advice then decides whether
+                // Response is only set when the server answered the connect request, so a non-null
+                // value here means the server replied; the last reconnect advice then decides whether
                 // to handshake again, retry the poll, or give up.
-                if (responseArgs.Responses != null) {
+                if (responseArgs.Response != null) {
                     // Handshake advice means the server no longer knows this client id, so a new
                     // handshake is needed and it will rebind and resubscribe.
                     if (LastReconnect == BayeuxReconnectAdvice.Handshake) {
