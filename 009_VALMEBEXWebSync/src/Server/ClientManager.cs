@@ -221,6 +221,10 @@ namespace VALMEBEX.WebSync.Server
     internal static void BuildFrame(HttpRequestBase request, string version, Assembly assembly, string baseResourcePath, out string body, out string header)
     {
       string clientScriptUrl = request.QueryString["cs"];
+      if (!String.IsNullOrEmpty(clientScriptUrl) && !ClientManager.IsLocalScriptUrl(clientScriptUrl))
+      {
+        clientScriptUrl = null;
+      }
       if (String.IsNullOrEmpty(clientScriptUrl))
       {
         if (!Config.TryGetHttpHandlerPath(typeof(ClientHandler).FullName, false, out clientScriptUrl)
@@ -246,7 +250,7 @@ namespace VALMEBEX.WebSync.Server
     internal string GetClient(HttpRequestBase request)
     {
       bool debug = ClientManager.IsDebug(request);
-      string builtInClient = this.cache[request.RawUrl] as string;
+      string builtInClient = this.cache[request.Url.Authority + request.RawUrl] as string;
 
       if (!String.IsNullOrEmpty(builtInClient))
       {
@@ -266,7 +270,7 @@ namespace VALMEBEX.WebSync.Server
 
         builtInClient = "/* " + ClientManager.Copyright + " */\n\n" + header + "\n\n" + body;
 
-        this.cache[request.RawUrl] = builtInClient;
+        this.cache[request.Url.Authority + request.RawUrl] = builtInClient;
         return builtInClient;
       }
     }
@@ -339,6 +343,18 @@ namespace VALMEBEX.WebSync.Server
     internal static string AddToQuery(string url, string key, string value)
     {
       return BaseClient.AddQueryToUrl(url, key, value);
+    }
+
+    private static bool IsLocalScriptUrl(string url)
+    {
+      if (url.StartsWith("//") || url.StartsWith("/\\") || url.StartsWith("\\")) return false;
+      foreach (char c in url)
+      {
+        if (c < ' ') return false;
+        if (c == '/' || c == '?' || c == '#') return true;
+        if (c == ':') return false;
+      }
+      return true;
     }
 
     private static string EscapeUrlForPage(string url)
