@@ -142,7 +142,12 @@ namespace VALMEBEX.WebSync.Server {
                 path = null;
                 return defaultToTrue;
             }
-            var x = new XPathDocument(c.FilePath);
+            XPathDocument x = null;
+            try {
+                x = new XPathDocument(c.FilePath);
+            } catch (Exception ex) {
+                LogForBaseType(baseType, ex, "Could not read configuration file {0}.", c.FilePath);
+            }
             if (x == null) {
                 LogForBaseType(baseType, "Could not open configuration XML at {0}.", c.FilePath);
                 path = null;
