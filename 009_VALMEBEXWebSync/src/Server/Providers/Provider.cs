@@ -136,11 +136,11 @@ namespace VALMEBEX.WebSync.Server.Providers
             if (WaitThreadCount > 1)
             {
                 // Resets the counter to -1 once it reaches the last index, so the increment below
-                // wraps to 0 and the counter never overflows.
+                // wraps to 0.
                 Interlocked.CompareExchange(ref WaitThreadIndex, -1, WaitThreadCount - 1);
-                // Round-robin: with 3 threads the indexes go 0, 1, 2, 0; the modulo keeps the
-                // index in range under concurrent calls.
-                index = Interlocked.Increment(ref WaitThreadIndex) % WaitThreadCount;
+                // Round-robin: with 3 threads the indexes go 0, 1, 2, 0; the sign mask and modulo
+                // keep the index in range under concurrent calls, even if the counter overflows.
+                index = (Interlocked.Increment(ref WaitThreadIndex) & int.MaxValue) % WaitThreadCount;
             }
             WaitThreads[index].QueueRequest(waitRequest);
         }
