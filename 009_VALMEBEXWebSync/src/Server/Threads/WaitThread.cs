@@ -231,8 +231,21 @@ namespace VALMEBEX.WebSync.Server.Threads
                 catch (Exception ex)
                 {
                     // something really bad happened, kill all requests
-                    this.RequestQueue = new FunnelQueue<WaitRequest>();
                     Log.Error("Unknown error in wait thread.", ex);
+                    try
+                    {
+                        int remaining = this.RequestQueue.Length;
+                        for (int k = 0; k < remaining; ++k)
+                        {
+                            FunnelQueue<WaitRequest>.Node node = this.RequestQueue.First;
+                            this.RequestQueue.Remove(node, null);
+                            DeliverTimeout(node.Value);
+                        }
+                    }
+                    catch (Exception drainEx)
+                    {
+                        Log.Error("Unknown error in wait thread.", drainEx);
+                    }
                 }
 
                 // Every pass sleeps DistributeInterval, even after an exception, so a request
