@@ -225,7 +225,7 @@ namespace PrireRex.Framework
             if (xNode == null)
             {
                 xElem1 = doc.CreateElement("appSettings");
-                xNode = (XmlNode)xElem1;
+                xNode = xElem1;
                 doc.DocumentElement.AppendChild(xNode);
             }
             xElem1 = (XmlElement)xNode.SelectSingleNode("//add[@key='" + appKey + "']");

@@ -541,7 +541,7 @@ namespace PrireRexOS
                                             List<getTxbBindResult> dataDevice = getReminderDevice.getBindAlarmDevice(GlobalClass.LUserInfo.AgentId, iDevice.CameraIn, GlobalClass.LUserInfo.UserCelId, 2);
                                             if (dataDevice != null && dataDevice.Count > 0)
                                             {
-                                                string strCameraIn = (string)dataDevice[0].CameraIn;
+                                                string strCameraIn = dataDevice[0].CameraIn;
                                                 ItemDevice dItem = iDevice;
                                                 if(GlobalClass.hstDeviceList != null && GlobalClass.hstDeviceList.ContainsKey(strCameraIn))
                                                 {

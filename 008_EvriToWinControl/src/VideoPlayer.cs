@@ -2094,7 +2094,7 @@ namespace EvriTo.WinControl
 
                        // The value passed is the running byte count, not a percentage. The
                        // progress handler shows it as bytes.
-                       bwDownload.ReportProgress((int)_currentSize);
+                       bwDownload.ReportProgress(_currentSize);
                    }
                    else
                    {

@@ -887,13 +887,13 @@ namespace EvriTo.WinControl
                                             }
                                             if (sumLen == 0)
                                             {
-                                                P2PSdkWrapper.RayDecSdk.DV264_DEC_InputData(_decFFHandle, _iPtrs, (uint)_len_, (byte)4);
+                                                P2PSdkWrapper.RayDecSdk.DV264_DEC_InputData(_decFFHandle, _iPtrs, (uint)_len_, 4);
                                             }
                                             else if (sumLen > 31)
                                             {
                                                 GCHandle pinnedArray = GCHandle.Alloc(buffer, GCHandleType.Pinned);
                                                 IntPtr buffPtr = pinnedArray.AddrOfPinnedObject();
-                                                P2PSdkWrapper.RayDecSdk.DV264_DEC_InputData(_decFFHandle, buffPtr, (uint)sumLen, (byte)4);
+                                                P2PSdkWrapper.RayDecSdk.DV264_DEC_InputData(_decFFHandle, buffPtr, (uint)sumLen, 4);
                                                 pinnedArray.Free();
                                                 sumLen = 0;
                                             }
@@ -1198,7 +1198,7 @@ namespace EvriTo.WinControl
                 {
                     try
                     {
-                        P2PSdkWrapper.RayDecSdk.DV264_DEC_InputData(_decFFHandle, ptrData, (uint)length, (byte)4);
+                        P2PSdkWrapper.RayDecSdk.DV264_DEC_InputData(_decFFHandle, ptrData, (uint)length, 4);
 
                     }
                     catch (Exception ex)
@@ -1326,7 +1326,7 @@ namespace EvriTo.WinControl
                         _placyRet = P2PSdkWrapper.H264Play.H264_PLAY_SetStreamOpenMode(_h264Port, 0);//置为实时方式
                         if (_placyRet)
                         {
-                            _placyRet = P2PSdkWrapper.H264Play.H264_PLAY_OpenStream(_h264Port, (byte)0, 0, 921600);
+                            _placyRet = P2PSdkWrapper.H264Play.H264_PLAY_OpenStream(_h264Port, 0, 0, 921600);
                             if (_placyRet)
                             {
                                 _placyRet = P2PSdkWrapper.H264Play.H264_PLAY_Play(_h264Port, info.picHanele);

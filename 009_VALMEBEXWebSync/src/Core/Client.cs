@@ -1571,7 +1571,7 @@ namespace VALMEBEX.WebSync.Core {
             if(response != null) {
                 return response.Timestamp;
             } else {
-                return (DateTime?)null;
+                return null;
             }
         }
 
