@@ -1170,8 +1170,7 @@ namespace EvriTo.WinControl
                         System.Threading.ThreadPool.SetMaxThreads(3, 3);
                         foreach (var item in this.DownFileList)
                         {
-                            var v = item;
-                            StartDownLoad(v);
+                            StartDownLoad(item);
                         }
                     }
                     else
