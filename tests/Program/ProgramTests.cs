@@ -79,7 +79,7 @@ namespace PrireRex.Tests.Program
         }
 
         [Fact]
-        public void Login_SignsInAndLoadsDevicesGroupsAndMapPoints()
+        public void Login_SignsInAndLoadsDevicesGroupsAndMapPoints() => OwnThread.Run(() =>
         {
             using (Login login = SignIn("admin", "admin123"))
             {
@@ -96,10 +96,10 @@ namespace PrireRex.Tests.Program
             {
                 Assert.Contains(tables.Rows.Cast<DataRow>(), r => (string)r["name"] == table);
             }
-        }
+        });
 
         [Fact]
-        public void Login_KeepsTheDialogOpenOnAnEmptyFieldOrAWrongPassword()
+        public void Login_KeepsTheDialogOpenOnAnEmptyFieldOrAWrongPassword() => OwnThread.Run(() =>
         {
             // An empty field is told before any call; a refused sign-in shows the service's message.
             foreach (var attempt in new[] { Tuple.Create("", "请输入用户名和密码！"), Tuple.Create("wrong", "用户名或密码错误") })
@@ -110,10 +110,10 @@ namespace PrireRex.Tests.Program
                     Assert.Equal(attempt.Item2, Find<Label>(login, "lbTip").Text);
                 }
             }
-        }
+        });
 
         [Fact]
-        public void MainWindow_ShowsEachPageAndSavesTheUsersGroupsOnClose()
+        public void MainWindow_ShowsEachPageAndSavesTheUsersGroupsOnClose() => OwnThread.Run(() =>
         {
             SignIn("admin", "admin123").Dispose();
             var form = new WinForm();
@@ -134,10 +134,10 @@ namespace PrireRex.Tests.Program
             }
 
             Assert.Contains("\"GISMap\":[{\"CameraIn\":\"HMC100001\"", CloseConfirmed(form));
-        }
+        });
 
         [Fact]
-        public void MainWindow_StoresAPushedAlarm()
+        public void MainWindow_StoresAPushedAlarm() => OwnThread.Run(() =>
         {
             SignIn("admin", "admin123").Dispose();
             GlobalClass.sysConfig.IsAlarmTip1 = true;
@@ -154,6 +154,6 @@ namespace PrireRex.Tests.Program
             PumpUntil(() => (long)SqliteHelper.GetDBDataTable("User", count).Rows[0][0] > before, 30);
             Assert.Equal(before + 1, (long)SqliteHelper.GetDBDataTable("User", count).Rows[0][0]);
             CloseConfirmed(form);
-        }
+        });
     }
 }

@@ -63,6 +63,17 @@ namespace PrireRex.Tests.WinControl
             }
         }
 
+        /// <summary>
+        /// Shows a window whose Load starts workers. Mono raises Load of a window that is shown before it
+        /// has a handle while it makes that handle, before the window knows its thread; a worker that
+        /// reports back at once then finds no Invoke needed and works the window from its own thread.
+        /// </summary>
+        private static void ShowWithHandle(Form form)
+        {
+            IntPtr handle = form.Handle;
+            form.Show();
+        }
+
         private static Form ShowPage(Control page)
         {
             var form = new Form { Size = new Size(1000, 700) };
@@ -100,7 +111,7 @@ namespace PrireRex.Tests.WinControl
         }
 
         [Fact]
-        public void Pages_InitialiseFromTheSignedInUser()
+        public void Pages_InitialiseFromTheSignedInUser() => OwnThread.Run(() =>
         {
             SignIn();
             string root = "admin   (" + GlobalClass.hstDeviceList.Count + ")";
@@ -151,10 +162,10 @@ namespace PrireRex.Tests.WinControl
                 setting.InitConfig();
                 Assert.Equal("ALARM4", Find<ComboBox>(setting, "cbAlarmMusic").Text);
             }
-        }
+        });
 
         [Fact]
-        public void Setting_SavedValuesAreReadBackByGetAppConfig()
+        public void Setting_SavedValuesAreReadBackByGetAppConfig() => OwnThread.Run(() =>
         {
             string configPath = Application.ExecutablePath + ".config";
             string backup = File.Exists(configPath) ? File.ReadAllText(configPath) : null;
@@ -189,10 +200,10 @@ namespace PrireRex.Tests.WinControl
                 else
                     File.WriteAllText(configPath, backup);
             }
-        }
+        });
 
         [Fact]
-        public void Customers_AreaAddedThenCustomerAddedAndModified()
+        public void Customers_AreaAddedThenCustomerAddedAndModified() => OwnThread.Run(() =>
         {
             SignIn();
             string id = GlobalClass.LUserInfo.UserCelId;
@@ -233,10 +244,10 @@ namespace PrireRex.Tests.WinControl
                 Find<Button>(modify, "btnSave").PerformClick();
             }
             Assert.Equal("555", SqliteHelper.GetDBDataTable("User", "select UTel1 from UserInfo" + id + " where UserName=@n", new SqliteParameter("@n", name)).Rows[0][0]);
-        }
+        });
 
         [Fact]
-        public void Dialogs_OpenForACameraAlarm()
+        public void Dialogs_OpenForACameraAlarm() => OwnThread.Run(() =>
         {
             SignIn();
             ItemDevice device = FirstDevice();
@@ -245,7 +256,7 @@ namespace PrireRex.Tests.WinControl
 
             using (var real = new RealAlarmForm { deviceItem = device, DevSn = device.CameraIn, DtAlarm = DateTime.Now, stralarmType = "门磁报警", alarmForm = "外部输入" })
             {
-                real.Show();
+                ShowWithHandle(real);
                 for (int i = 0; i < 50 && Find<ListView>(real, "lvAlarm").Items.Count == 0; i++)
                 {
                     Application.DoEvents();
@@ -265,7 +276,7 @@ namespace PrireRex.Tests.WinControl
             }
             using (var alarm = new AlarmForm { deviceItem = device, DtAlarm = DateTime.Now, stralarmType = "门磁报警", alarmForm = "外部输入" })
             {
-                alarm.Show();
+                ShowWithHandle(alarm);
                 alarm.Close();
             }
             using (var gis = new GISVideo { deviceItem = device })
@@ -273,10 +284,10 @@ namespace PrireRex.Tests.WinControl
                 gis.Show();
                 gis.Close();
             }
-        }
+        });
 
         [Fact]
-        public void Replay_ListsAndPlaysLocalSdCardAndCloudRecordings()
+        public void Replay_ListsAndPlaysLocalSdCardAndCloudRecordings() => OwnThread.Run(() =>
         {
             SignIn();
             ItemDevice device = FirstDevice();
@@ -339,10 +350,10 @@ namespace PrireRex.Tests.WinControl
                 // Stops the page's play timer, which would outlive the page here.
                 replay.InitSearch();
             }
-        }
+        });
 
         [Fact]
-        public void Monitor_PlaysLiveVideoOfADoubleClickedDevice_AndTakesASnapshot()
+        public void Monitor_PlaysLiveVideoOfADoubleClickedDevice_AndTakesASnapshot() => OwnThread.Run(() =>
         {
             SignIn();
             ItemDevice device = FirstDevice();
@@ -366,6 +377,6 @@ namespace PrireRex.Tests.WinControl
                 popUp.Close();
                 player.CloseVideo(false);
             }
-        }
+        });
     }
 }
