@@ -73,7 +73,7 @@ namespace PrireRex.Core
             {
                 Homca.Platform.Service.Xml.ResponseHead.BaseHead head = result.Head;
                 Homca.Platform.Service.Xml.ResponseBody.GetDeviceList body = result.Body;
-                if (body.Items.Count > 0)
+                if (body != null && body.Items != null && body.Items.Count > 0)
                 {
                     foreach (Homca.Platform.Service.Xml.ResponseBody.DeviceItem item in body.Items)
                     {
@@ -118,7 +118,7 @@ namespace PrireRex.Core
             {
                 Homca.Platform.Service.Xml.ResponseHead.BaseHead head = result.Head;
                 Homca.Platform.Service.Xml.ResponseBody.GetDeviceList body = result.Body;
-                if (body.Items.Count > 0)
+                if (body != null && body.Items != null && body.Items.Count > 0)
                 {
                     foreach (Homca.Platform.Service.Xml.ResponseBody.DeviceItem item in body.Items)
                     {

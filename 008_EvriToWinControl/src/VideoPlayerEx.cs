@@ -1396,7 +1396,8 @@ namespace EvriTo.WinControl
 
             int recordStatus = 0;
             string queryReturn = null;
-            while (queryReturn == null)//需等返回
+            int count = 0;
+            while (queryReturn == null && count++ < 10)//需等返回，最多等5秒
             {
                 queryReturn = P2PSdkWrapper.RayNetSdk.COM_AVD_DEV_Get_RecordStatus(_handle);
                 System.Threading.Thread.Sleep(500);

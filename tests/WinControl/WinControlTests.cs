@@ -378,5 +378,14 @@ namespace PrireRex.Tests.WinControl
                 player.CloseVideo(false);
             }
         });
+
+        [Fact]
+        public void VideoPlayerEx_RecordStatusOfACameraThatNeverAnswers_GivesUp()
+        {
+            var player = new VideoPlayerEx(new CamerUIDInfo("HMC100001", "admin", "admin", "http://ddns.example", "大门", 0), new PictureBox(), 3, 0);
+            var query = System.Threading.Tasks.Task.Run(() => player.getRecordStatus());
+            Assert.True(query.Wait(TimeSpan.FromSeconds(30)), "the record status query still waits");
+            Assert.Equal(0, query.Result);
+        }
     }
 }
